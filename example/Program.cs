@@ -1,0 +1,30 @@
+// The start: builds the main scene, opens the screen named on the command line, runs frames and prints
+// the screen as the player would see it.
+using System;
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        string screen = args.Length > 0 ? args[0] : string.Empty;
+        switch (screen)
+        {
+            case "sounds":
+                var (attack, login, drop) = Scenes.Sounds();
+                attack.PlaySound(1201);
+                login.PlaySound(10300);
+                drop.PlaySound(1);
+                foreach (float until in new[] { 0.1f, 0.6f, 1.5f, 3.5f, 11.2f })
+                {
+                    Host.Run(until - Time.time);
+                    Console.WriteLine("t = " + Time.time.ToString("0.0") + " s");
+                    Console.Write(Host.Dump());
+                }
+                return 0;
+            default:
+                Console.WriteLine("usage: dotnet run --project example -- <screen>   screens: sounds");
+                return 1;
+        }
+    }
+}
