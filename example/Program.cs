@@ -22,9 +22,37 @@ public static class Program
                     Console.Write(Host.Dump());
                 }
                 return 0;
+            case "reward":
+                Scenes.MainScene();
+                ZXJLItem reward = Scenes.Widget<ZXJLItem>();
+                Host.Frame();
+                reward.Init(1001, 12345);
+                Show(reward.itemTexture);
+                Host.Click(reward.gameObject);
+                Show(null);
+                return 0;
+            case "shenlu":
+                Scenes.MainScene();
+                ShenLuItem tier = Scenes.Widget<ShenLuItem>();
+                Global.mInterClient.GetItemDesp(1004, string.Empty);
+                Host.Frame();
+                tier.Init(1004);
+                Show(tier.itemTexture);
+                tier.Init(1004);
+                Show(tier.itemTexture);
+                return 0;
             default:
-                Console.WriteLine("usage: dotnet run --project example -- <screen>   screens: sounds");
+                Console.WriteLine("usage: dotnet run --project example -- <screen>   screens: sounds, reward, shenlu");
                 return 1;
         }
+    }
+
+    /// <summary>Runs frames until the texture is there (a few at most), then prints the screen.</summary>
+    private static void Show(UITexture texture)
+    {
+        Host.RunUntil(() => texture == null || texture.mainTexture != null, 30);
+        Host.Frame();
+        Console.Write(Host.Dump());
+        Console.WriteLine();
     }
 }

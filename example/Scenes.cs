@@ -5,12 +5,25 @@ using UnityEngine;
 public static class Scenes
 {
     /// <summary>The main scene: the UI root, the resource server up, nobody on the map yet.</summary>
-    public static UIMsgReceive Main()
+    public static UIMsgReceive MainScene()
     {
         Host.Reset();
         ResourceServer.Start();
         DisplayMap.mTarget = null;
-        return Host.Build<UIMsgReceive>("UI Root");
+        Global.mInterClient = new InterClient();
+        UIMsgReceive root = Host.Build<UIMsgReceive>("UI Root");
+        root.JiaZai.SetActive(false);
+        root.itemTipPanel.gameObject.SetActive(false);
+        root.AlertLabel.gameObject.SetActive(false);
+        return root;
+    }
+
+    /// <summary>A widget of the UI, built and placed under the UI root.</summary>
+    public static T Widget<T>() where T : Component
+    {
+        T widget = Host.Build<T>();
+        widget.transform.parent = UIMsgReceive.instance.transform;
+        return widget;
     }
 
     /// <summary>A sound player: its script on an object with an AudioSource.</summary>
@@ -24,7 +37,7 @@ public static class Scenes
     /// <summary>The three sound players, their clips assigned as in the scene, started.</summary>
     public static (AttackSound, DengLuSound, DropItemSound) Sounds()
     {
-        Main();
+        MainScene();
         AttackSound attack = Sound<AttackSound>();
         attack._1201 = new AudioClip("1201", 1f);
         DengLuSound login = Sound<DengLuSound>();

@@ -34,6 +34,7 @@ public class ShenLuItem : MonoBehaviour
 
         SetIcon();
         quality = Global.mInterClient.mItemDesp2[itemId].mQuality;
+        StartItemEffect();
     }
 
     public void OnClick()

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using AFEngine;
 using InterSource;
 
 /// <summary>The UI root: it opens and closes the windows and passes messages on.</summary>
@@ -16,10 +17,67 @@ public class UIMsgReceive : MonoBehaviour
     public bool IsOpenFW;
     public XmlDataParse _xmlDataParse;
     public Dictionary<string, int> FunctionLevel = new Dictionary<string, int>();
+    public UILabel AlertLabel;
+    public AudioSource ClickAudio;
 
+    private readonly List<GameObject> windows = new List<GameObject>();
+
+    void Awake()
+    {
+        instance = this;
+        Global.uiMsgReceive = this;
+        Global.mUIReceive = gameObject;
+    }
+
+    /// <summary>
+    /// OpenCloseWindow_Event closes the top window; SomeOneToFullShieldWindow_Event and CTRL_UI open
+    /// the window that the FullShieldWindowMsg names; every other type goes out on the bus.
+    /// </summary>
     public void uiToui(Msgparam msg)
     {
-        throw new System.NotImplementedException("Game core: UI root, message bus, game server stand-in, item icons (ShenLuItem, ZXJLItem)");
+        switch (msg.msgType)
+        {
+            case (int)EventTypes.OpenCloseWindow_Event:
+                CloseTopWindow();
+                break;
+            case (int)EventTypes.SomeOneToFullShieldWindow_Event:
+            case (int)SOURCEUI.CTRL_UI:
+                OpenWindow((FullShieldWindowMsg)msg.param);
+                break;
+            default:
+                MsgDispatch.SendMessage(msg.msgType, msg.param);
+                break;
+        }
+    }
+
+    private void OpenWindow(FullShieldWindowMsg msg)
+    {
+        GameObject prefab = Resources.Load("FullShieldWindow/" + msg.menu, typeof(GameObject)) as GameObject;
+        if (prefab == null)
+        {
+            Debug.LogWarning("No window " + msg.menu);
+            return;
+        }
+        GameObject window = Instantiate(prefab);
+        window.transform.parent = transform;
+        window.transform.localScale = Vector3.one;
+        windows.Add(window);
+        CustomBehavior behavior = window.GetComponent<CustomBehavior>();
+        if (behavior != null)
+        {
+            behavior.Init(msg.param);
+            behavior.Requestor(msg);
+        }
+    }
+
+    private void CloseTopWindow()
+    {
+        windows.RemoveAll(w => w == null);
+        if (windows.Count > 0)
+        {
+            Destroy(windows[windows.Count - 1]);
+            windows.RemoveAt(windows.Count - 1);
+        }
     }
 
     public void PanelOut(bool closeAll, bool playSound)

@@ -18,7 +18,7 @@ public class TryAllUrlsTests
 
     private static (WWW, List<WWW>) Connect(string[] urls, WWWForm form)
     {
-        UIMsgReceive root = Scenes.Main();
+        UIMsgReceive root = Scenes.MainScene();
         WWW success = null;
         List<WWW> failed = null;
         new TryAllUrls(root, urls, form, www => success = www, list => failed = list).Connect();

@@ -10,19 +10,38 @@ namespace AFEngine
     /// </summary>
     public static class MsgDispatch
     {
+        private static readonly Dictionary<int, List<MsgHandler>> listeners = new Dictionary<int, List<MsgHandler>>();
+
         public static void AddListener(int id, MsgHandler handler)
         {
-            throw new System.NotImplementedException("Game core: UI root, message bus, game server stand-in, item icons (ShenLuItem, ZXJLItem)");
+            if (!listeners.TryGetValue(id, out List<MsgHandler> list))
+            {
+                list = new List<MsgHandler>();
+                listeners[id] = list;
+            }
+            if (!list.Contains(handler))
+            {
+                list.Add(handler);
+            }
         }
 
         public static void RemoveListener(int id, MsgHandler handler)
         {
-            throw new System.NotImplementedException("Game core: UI root, message bus, game server stand-in, item icons (ShenLuItem, ZXJLItem)");
+            if (listeners.TryGetValue(id, out List<MsgHandler> list))
+            {
+                list.Remove(handler);
+            }
         }
 
         public static void SendMessage(int id, object param)
         {
-            throw new System.NotImplementedException("Game core: UI root, message bus, game server stand-in, item icons (ShenLuItem, ZXJLItem)");
+            if (listeners.TryGetValue(id, out List<MsgHandler> list))
+            {
+                foreach (MsgHandler handler in list.ToArray())
+                {
+                    handler(param);
+                }
+            }
         }
     }
 

@@ -34,6 +34,7 @@ namespace UnityEngine
         /// <summary>A new, empty scene: no objects, time 0, no preferences, a fresh data folder.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
             objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); posted.Clear();
             prefabs.Clear(); Errors.Clear();
             frameCount = 0; Time.time = 0; Time.deltaTime = 0;
@@ -403,7 +404,7 @@ namespace UnityEngine
             {
                 Type t = f.FieldType;
                 bool part = t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
-                if (!part || ancestors.Contains(t) || !ReferenceEquals(f.GetValue(owner), null)) continue;
+                if (!part || !f.IsPublic || ancestors.Contains(t) || !ReferenceEquals(f.GetValue(owner), null)) continue;
                 var child = new GameObject(f.Name);
                 child.transform.parent = owner.transform;
                 if (t == typeof(GameObject)) { f.SetValue(owner, child); continue; }
