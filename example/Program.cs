@@ -41,8 +41,13 @@ public static class Program
                 tier.Init(1004);
                 Show(tier.itemTexture);
                 return 0;
+            case "equip":
+                Scenes.EquipObtainWay(args.Length > 1 ? args[1] : "装备获取");
+                Host.Run(0.5f);
+                Console.Write(Host.Dump());
+                return 0;
             default:
-                Console.WriteLine("usage: dotnet run --project example -- <screen>   screens: sounds, reward, shenlu");
+                Console.WriteLine("usage: dotnet run --project example -- <screen>   screens: sounds, reward, shenlu, equip <name>");
                 return 1;
         }
     }

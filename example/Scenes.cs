@@ -1,5 +1,6 @@
 // The host's part that Unity's scenes and prefabs would play: it builds the objects of each screen and
 // joins them as the game's scenes do.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class Scenes
@@ -11,10 +12,12 @@ public static class Scenes
         ResourceServer.Start();
         DisplayMap.mTarget = null;
         Global.mInterClient = new InterClient();
-        UIMsgReceive root = Host.Build<UIMsgReceive>("UI Root");
+        UIMsgReceive root = Host.Build<UIMsgReceive>();
+        root.name = "UI Root";
         root.JiaZai.SetActive(false);
         root.itemTipPanel.gameObject.SetActive(false);
         root.AlertLabel.gameObject.SetActive(false);
+        Widget<AfMenuController>();
         return root;
     }
 
@@ -24,6 +27,59 @@ public static class Scenes
         T widget = Host.Build<T>();
         widget.transform.parent = UIMsgReceive.instance.transform;
         return widget;
+    }
+
+    /// <summary>Registers a window prefab that the UI root opens as "FullShieldWindow/name".</summary>
+    public static T Window<T>(T prefab, string name) where T : Component
+    {
+        Host.RegisterPrefab("FullShieldWindow/" + name, prefab.gameObject);
+        return prefab;
+    }
+
+    /// <summary>Opens a full-shield window as the game's buttons do.</summary>
+    public static void Open(string menu, string submenu, object param)
+    {
+        var msg = new FullShieldWindowMsg(menu, submenu, param);
+        UIMsgReceive.instance.uiToui(new InterSource.Msgparam((int)EventTypes.SomeOneToFullShieldWindow_Event, 0, msg));
+    }
+
+    /// <summary>The equipment obtain-way window, opened with one of its function names.</summary>
+    public static EquipObtainWayPanel EquipObtainWay(string name)
+    {
+        MainScene();
+        EquipObtainWayPanel panel = Host.Prefab<EquipObtainWayPanel>(p =>
+        {
+            p.itemResource = Host.Prefab<EquipObtainWayItem>();
+            p.rowResource = Host.Prefab<EquipObtainWayRow>();
+            p.starItemPrefab = Host.Prefab<EquipObtainWayStarItem>();
+        });
+        panel.itemPanel.gameObject.AddComponent<UIScrollView>();
+        panel.rowPanel.gameObject.AddComponent<UIScrollView>();
+        panel.downTitle.gameObject.SetActive(false);
+        panel.rowGrid.maxPerLine = 1;
+        panel.rowGrid.cellHeight = 60;
+        panel.starItemPrefab.starList = new List<UISprite>();
+        for (int i = 0; i < 5; i++)
+        {
+            var star = new GameObject("star" + i);
+            star.transform.parent = panel.starItemPrefab.transform;
+            panel.starItemPrefab.starList.Add(star.AddComponent<UISprite>());
+        }
+        Window(panel, "装备获取途径");
+        Open("装备获取途径", null, name);
+        Host.Frame();
+        return Child<EquipObtainWayPanel>(UIMsgReceive.instance);
+    }
+
+    /// <summary>The first child of parent that carries a T.</summary>
+    public static T Child<T>(Component parent) where T : Component
+    {
+        foreach (Transform child in parent.transform)
+        {
+            T found = child.GetComponent<T>();
+            if (found != null) return found;
+        }
+        return null;
     }
 
     /// <summary>A sound player: its script on an object with an AudioSource.</summary>

@@ -1,11 +1,20 @@
 using UnityEngine;
 
-/// <summary>The menu window's frame.</summary>
-public static class AfMenuController
+/// <summary>The menu windows' frame, with their title.</summary>
+public class AfMenuController : MonoBehaviour
 {
+    public static AfMenuController Instance;
+
+    public UILabel title;
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
     public static void InstanceSetTitle(string title)
     {
-        throw new System.NotImplementedException("Equipment obtain-way screen (EquipObtainWayPanel, EquipObtainWayItem, EquipObtainWayRow, EquipObtainWayStarItem)");
+        Instance.title.text = title;
     }
 }
 

@@ -80,9 +80,18 @@ public class UIMsgReceive : MonoBehaviour
         }
     }
 
+    /// <summary>Closes the open windows, or the top one (at the end of the frame, as Destroy does).</summary>
     public void PanelOut(bool closeAll, bool playSound)
     {
-        throw new System.NotImplementedException("Equipment obtain-way screen (EquipObtainWayPanel, EquipObtainWayItem, EquipObtainWayRow, EquipObtainWayStarItem)");
+        do
+        {
+            CloseTopWindow();
+        }
+        while (closeAll && windows.Count > 0);
+        if (playSound)
+        {
+            Global.OpenCloseSound();
+        }
     }
 
     public void PlaySucceedEffect(Vector3 pos)

@@ -97,8 +97,7 @@ public class CoreTests
         UIMsgReceive root = Scenes.MainScene();
         Host.RegisterPrefab("FullShieldWindow/测试", Host.Prefab<RecordingWindow>().gameObject);
         root.uiToui(new Msgparam((int)EventTypes.SomeOneToFullShieldWindow_Event, 0, new FullShieldWindowMsg("测试", null, 7)));
-        RecordingWindow window = null;
-        foreach (Transform child in root.transform) window = window ?? child.GetComponent<RecordingWindow>();
+        RecordingWindow window = Scenes.Child<RecordingWindow>(root);
         Assert.Equal(new[] { "Init 7", "Requestor 测试" }, window.calls);
 
         root.uiToui(new Msgparam((int)EventTypes.OpenCloseWindow_Event, 0));

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using AFEngine;
 using InterMsg;
 using LitJson;
 using UnityEngine;
@@ -42,11 +43,45 @@ public class InterClient
         public string tip;
     }
 
+    public class ObtainItem
+    {
+        public int item;
+        public string level;
+        public string top;
+        public string bottom;
+    }
+
+    public class ObtainStar
+    {
+        public string sprite;
+        public string name;
+        public int count;
+    }
+
+    public class ObtainRow
+    {
+        public string name;
+        public string level;
+        public string @event;
+    }
+
+    /// <summary>The ways to obtain one kind of thing, for the equipment obtain-way window.</summary>
+    public class ObtainWays
+    {
+        public string code;
+        public string title;
+        public string subtitle;
+        public List<ObtainItem> items;
+        public List<ObtainStar> stars;
+        public List<ObtainRow> rows;
+    }
+
     public class ServerData
     {
         public InterCharacter character;
         public string map;
         public List<ItemRecord> items;
+        public List<ObtainWays> obtainWays;
     }
 
     public InterCharacter mMainCharacter;
@@ -91,9 +126,47 @@ public class InterClient
         return Item(def.mTypeID).tip;
     }
 
+    /// <summary>A talk with an npc; the answer comes as a talk window on the bus.</summary>
     public void IconTalk(string npc, string param, string code)
     {
-        throw new System.NotImplementedException("Equipment obtain-way screen (EquipObtainWayPanel, EquipObtainWayItem, EquipObtainWayRow, EquipObtainWayStarItem)");
+        switch (npc)
+        {
+            case "getweapon":
+                GetWeapon(code);
+                break;
+            default:
+                throw new System.NotImplementedException("Accessory upgrade screen (NewMedal)");
+        }
+    }
+
+    private void TalkWindow(int windowId, int talkId, string msg)
+    {
+        var dic = new Dictionary<object, object> { { "windowid", windowId }, { "talkid", talkId }, { "msg", msg } };
+        Reply(() => MsgDispatch.SendMessage((int)MsgID.MsgID_TalkWindow, dic));
+    }
+
+    /// <summary>
+    /// Window 68: talkid 0 "items@rows" for the equipment (code 100), talkid 1
+    /// "title@stars@subtitle@rows" for the others.
+    /// </summary>
+    private void GetWeapon(string code)
+    {
+        ObtainWays ways = data.obtainWays.Find(w => w.code == code);
+        string rows = string.Join("#", ways.rows.ConvertAll(r => r.name + "_" + r.level + "_<" + r.@event + ">"));
+        if (code == "100")
+        {
+            string items = string.Join("#", ways.items.ConvertAll(i => Item(i.item).name + "_" + i.item + "_" + i.level + "_" + i.top + "_" + i.bottom));
+            TalkWindow(68, 0, items + "@" + rows);
+            return;
+        }
+        string stars = string.Join("#", ways.stars.ConvertAll(st => st.sprite + "_" + st.name + "_" + st.count));
+        TalkWindow(68, 1, ways.title + "@" + stars + "@" + ways.subtitle + "@" + rows);
+    }
+
+    /// <summary>Flies the player to a cell of a map.</summary>
+    public void ReqFly(string map, int x, int y)
+    {
+        Reply(() => mMap.mMap_ID = map);
     }
 
     public void ReqAchGift(int id)

@@ -17,7 +17,7 @@ public class UIGrid : MonoBehaviour
             if (!child.gameObject.activeSelf) continue;
             int x = maxPerLine > 0 ? i % maxPerLine : i;
             int y = maxPerLine > 0 ? i / maxPerLine : 0;
-            child.localPosition = new Vector3(cellWidth * x, -cellHeight * y, child.localPosition.z);
+            child.localPosition = new Vector3(cellWidth * x, cellHeight * -y, child.localPosition.z);
             i++;
         }
     }

@@ -375,23 +375,24 @@ namespace UnityEngine
         /// <summary>
         /// Builds a scene object carrying T, each null public field of a component or GameObject type
         /// filled by a child object named like the field (recursively); lists, arrays and templates that
-        /// need a script are the caller's to give.
+        /// need a script are the caller's to give, in given.
         /// </summary>
-        public static T Build<T>(string name = null) where T : Component
+        public static T Build<T>(Action<T> given = null) where T : Component
         {
-            return (T)Build(typeof(T), name, false);
+            return (T)Build(typeof(T), false, c => given?.Invoke((T)c));
         }
 
         /// <summary>The same, kept out of the scene as a prefab asset for Instantiate.</summary>
-        public static T Prefab<T>(string name = null) where T : Component
+        public static T Prefab<T>(Action<T> given = null) where T : Component
         {
-            return (T)Build(typeof(T), name, true);
+            return (T)Build(typeof(T), true, c => given?.Invoke((T)c));
         }
 
-        private static Component Build(Type type, string name, bool asset)
+        private static Component Build(Type type, bool asset, Action<Component> given)
         {
-            var go = new GameObject(name ?? type.Name) { isAsset = true };
-            Component c = type == typeof(Transform) ? go.transform : AttachComponent(go, type);
+            var go = new GameObject(type.Name) { isAsset = true };
+            Component c = AttachComponent(go, type);
+            given(c);
             Fill(c, new HashSet<Type> { type });
             go.isAsset = asset;
             if (!asset) ActiveChanged(go, false);
