@@ -34,11 +34,11 @@ public static class Program
             case "shenlu":
                 Scenes.MainScene();
                 ShenLuItem tier = Scenes.Widget<ShenLuItem>();
-                Global.mInterClient.GetItemDesp(1004, string.Empty);
+                Global.mInterClient.GetItemDesp(5302, string.Empty);
                 Host.Frame();
-                tier.Init(1004);
+                tier.Init(5302);
                 Show(tier.itemTexture);
-                tier.Init(1004);
+                tier.Init(5302);
                 Show(tier.itemTexture);
                 return 0;
             case "equip":
@@ -46,8 +46,17 @@ public static class Program
                 Host.Run(0.5f);
                 Console.Write(Host.Dump());
                 return 0;
+            case "medal":
+                NewMedal medal = Scenes.Medal(args.Length > 1 ? args[1] : "披风");
+                Host.Run(0.2f);
+                Console.Write(Host.Dump());
+                medal.OnUpdateClick();
+                Host.Run(0.2f);
+                Console.WriteLine();
+                Console.Write(Host.Dump());
+                return 0;
             default:
-                Console.WriteLine("usage: dotnet run --project example -- <screen>   screens: sounds, reward, shenlu, equip <name>");
+                Console.WriteLine("usage: dotnet run --project example -- <screen>   screens: sounds, reward, shenlu, equip <name>, medal <kind>");
                 return 1;
         }
     }

@@ -17,6 +17,7 @@ public static class Scenes
         root.JiaZai.SetActive(false);
         root.itemTipPanel.gameObject.SetActive(false);
         root.AlertLabel.gameObject.SetActive(false);
+        root.SucceedEffect.SetActive(false);
         Widget<AfMenuController>();
         return root;
     }
@@ -80,6 +81,18 @@ public static class Scenes
             if (found != null) return found;
         }
         return null;
+    }
+
+    /// <summary>The accessory upgrade window, opened on one kind (血符, 暗器, 披风 or 魂珠).</summary>
+    public static NewMedal Medal(string kind)
+    {
+        MainScene();
+        NewMedal medal = Host.Prefab<NewMedal>(m => m.itemPrefab = Host.Prefab<ShenLuItem>());
+        medal.maxShow.SetActive(false);
+        Window(medal, "角色");
+        Open("角色", kind, null);
+        Host.Frame();
+        return Child<NewMedal>(UIMsgReceive.instance);
     }
 
     /// <summary>A sound player: its script on an object with an AudioSource.</summary>

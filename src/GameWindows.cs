@@ -29,9 +29,11 @@ public static class LeiShenWindow
 /// <summary>The shop, which is not in these scripts.</summary>
 public static class Mall
 {
+    public static int CurPage;
+
     public static void SetCurPage(int page)
     {
-        throw new System.NotImplementedException("Accessory upgrade screen (NewMedal)");
+        CurPage = page;
     }
 }
 

@@ -19,6 +19,7 @@ public class UIMsgReceive : MonoBehaviour
     public Dictionary<string, int> FunctionLevel = new Dictionary<string, int>();
     public UILabel AlertLabel;
     public AudioSource ClickAudio;
+    public GameObject SucceedEffect;
 
     private readonly List<GameObject> windows = new List<GameObject>();
 
@@ -94,9 +95,17 @@ public class UIMsgReceive : MonoBehaviour
         }
     }
 
+    /// <summary>Shows the success effect at pos for a second.</summary>
     public void PlaySucceedEffect(Vector3 pos)
     {
-        throw new System.NotImplementedException("Accessory upgrade screen (NewMedal)");
+        SucceedEffect.transform.localPosition = pos;
+        SucceedEffect.SetActive(true);
+        Invoke("HideSucceedEffect", 1f);
+    }
+
+    private void HideSucceedEffect()
+    {
+        SucceedEffect.SetActive(false);
     }
 
     public void CloseAllLoginPanel()

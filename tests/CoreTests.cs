@@ -48,21 +48,21 @@ public class CoreTests
         UIMsgReceive root = Scenes.MainScene();
         ShenLuItem tier = Scenes.Widget<ShenLuItem>();
         Slot(tier, tier.frame);
-        Assert.Throws<KeyNotFoundException>(() => tier.Init(1004));
+        Assert.Throws<KeyNotFoundException>(() => tier.Init(5302));
 
-        Global.mInterClient.GetItemDesp(1004, string.Empty);
+        Global.mInterClient.GetItemDesp(5302, string.Empty);
         Assert.Empty(Global.mInterClient.mItemDesp2);
         Host.Frame();
-        tier.Init(1004);
+        tier.Init(5302);
         Assert.True(tier.loading.activeSelf);
         Assert.True(Host.RunUntil(() => !tier.loading.activeSelf, 10));
         Assert.Equal(64, tier.itemTexture.height);
-        tier.Init(1004);
+        tier.Init(5302);
         Assert.Equal("fen", tier.ItemEffect.spriteName);
         Assert.True(tier.ItemEffect.gameObject.activeSelf);
 
         Host.Click(tier.gameObject);
-        Assert.Equal("紫晶戒指", root.itemTipPanel.NameLabel.text);
+        Assert.Equal("二阶披风", root.itemTipPanel.NameLabel.text);
         Assert.True(tier.frame.activeSelf);
     }
 

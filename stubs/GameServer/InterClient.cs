@@ -76,17 +76,37 @@ public class InterClient
         public List<ObtainRow> rows;
     }
 
+    public class Tier
+    {
+        public int id;
+        public int cost;
+    }
+
+    /// <summary>One accessory kind: its talk window, its slot, the essence owned and its tiers.</summary>
+    public class Accessory
+    {
+        public string npc;
+        public int window;
+        public int slot;
+        public int own;
+        public List<Tier> tiers;
+    }
+
     public class ServerData
     {
         public InterCharacter character;
         public string map;
         public List<ItemRecord> items;
         public List<ObtainWays> obtainWays;
+        public List<Accessory> accessories;
     }
 
     public InterCharacter mMainCharacter;
     public InterMap mMap = new InterMap();
     public Dictionary<int, InterItemDef> mItemDesp2 = new Dictionary<int, InterItemDef>();
+
+    /// <summary>Requests whose answer is not part of these scripts (the shop, the fights).</summary>
+    public readonly List<string> Requests = new List<string>();
 
     private readonly ServerData data;
 
@@ -110,14 +130,16 @@ public class InterClient
     /// <summary>The description arrives in mItemDesp2; an unknown item gets no answer.</summary>
     public void GetItemDesp(int typeId, string param)
     {
-        Reply(() =>
+        Reply(() => SendDesp(typeId));
+    }
+
+    private void SendDesp(int typeId)
+    {
+        ItemRecord item = Item(typeId);
+        if (item != null)
         {
-            ItemRecord item = Item(typeId);
-            if (item != null)
-            {
-                mItemDesp2[typeId] = new InterItemDef { mTypeID = item.id, mName = item.name, mQuality = item.quality, mIconID = item.icon, mComatEffectiveness = item.power };
-            }
-        });
+            mItemDesp2[typeId] = new InterItemDef { mTypeID = item.id, mName = item.name, mQuality = item.quality, mIconID = item.icon, mComatEffectiveness = item.power };
+        }
     }
 
     /// <summary>The item's attributes as the tip's markup.</summary>
@@ -135,8 +157,34 @@ public class InterClient
                 GetWeapon(code);
                 break;
             default:
-                throw new System.NotImplementedException("Accessory upgrade screen (NewMedal)");
+                AccessoryTalk(data.accessories.Find(a => a.npc == npc), code);
+                break;
         }
+    }
+
+    /// <summary>
+    /// "100" asks for the state, "1000" upgrades: with nothing in the slot the first tier is put on
+    /// for its cost, else the next tier, when the essence suffices; either way the state comes back as
+    /// "own#id_0_0_cost_…", "maxlevel" first when no tier is left.
+    /// </summary>
+    private void AccessoryTalk(Accessory kind, string code)
+    {
+        Reply(() =>
+        {
+            InterItem worn;
+            mMainCharacter.mItems.TryGetValue(kind.slot, out worn);
+            int next = worn == null ? 0 : kind.tiers.FindIndex(t => t.id == worn.mTypeID) + 1;
+            if (code == "1000" && next < kind.tiers.Count && kind.tiers[next].cost <= kind.own)
+            {
+                kind.own -= kind.tiers[next].cost;
+                mMainCharacter.mItems[kind.slot] = new InterItem { mTypeID = kind.tiers[next].id };
+                next++;
+            }
+            kind.tiers.ForEach(t => SendDesp(t.id));
+            string list = string.Join("_", kind.tiers.ConvertAll(t => t.id + "_0_0_" + t.cost));
+            string state = kind.own + "#" + (worn != null && next >= kind.tiers.Count ? "maxlevel_" : "") + list;
+            MsgDispatch.SendMessage((int)MsgID.MsgID_TalkWindow, new Dictionary<object, object> { { "windowid", kind.window }, { "talkid", 1 }, { "msg", state } });
+        });
     }
 
     private void TalkWindow(int windowId, int talkId, string msg)
@@ -176,6 +224,6 @@ public class InterClient
 
     public void VcoinShopList(int page, int type)
     {
-        throw new System.NotImplementedException("Accessory upgrade screen (NewMedal)");
+        Requests.Add("VcoinShopList " + page + " " + type);
     }
 }
