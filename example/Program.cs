@@ -55,8 +55,25 @@ public static class Program
                 Console.WriteLine();
                 Console.Write(Host.Dump());
                 return 0;
+            case "notice":
+                Scenes.Notice().ParseXml("<NewFunction><Function><lable text='坐骑功能开启'/><name>坐骑</name></Function></NewFunction>");
+                Host.Frame();
+                Console.Write(Host.Dump());
+                return 0;
+            case "achieve":
+                NewFunctionNotice achieve = Scenes.Notice();
+                var param = new AchieveParam { mID = 7, mName = "初出茅庐", mAchieve = "等级达到?/10级" };
+                param.mItem.Add("1003x5");
+                achieve.ParseXml(param);
+                Host.Run(1f);
+                Console.Write(Host.Dump());
+                achieve.ClickButton();
+                Host.Run(0.5f);
+                Console.WriteLine();
+                Console.Write(Host.Dump());
+                return 0;
             default:
-                Console.WriteLine("usage: dotnet run --project example -- <screen>   screens: sounds, reward, shenlu, equip <name>, medal <kind>");
+                Console.WriteLine("usage: dotnet run --project example -- <screen>   screens: sounds, reward, shenlu, equip <name>, medal <kind>, notice, achieve");
                 return 1;
         }
     }

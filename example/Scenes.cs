@@ -19,6 +19,7 @@ public static class Scenes
         root.AlertLabel.gameObject.SetActive(false);
         root.SucceedEffect.SetActive(false);
         Widget<AfMenuController>();
+        Widget<NewFunctionNoticeController>();
         return root;
     }
 
@@ -93,6 +94,35 @@ public static class Scenes
         Open("角色", kind, null);
         Host.Frame();
         return Child<NewMedal>(UIMsgReceive.instance);
+    }
+
+    /// <summary>An atlas of placeholder art, its sprites' sizes read from Resources/path.txt.</summary>
+    public static UIAtlas Atlas(string path)
+    {
+        UIAtlas atlas = Host.Prefab<UIAtlas>();
+        var lines = ((TextAsset)Resources.Load(path, typeof(TextAsset))).text.Split('\n', System.StringSplitOptions.RemoveEmptyEntries);
+        foreach (string line in lines)
+        {
+            string[] parts = line.Split(' ');
+            atlas.spriteList.Add(new UISpriteData { name = parts[0], width = int.Parse(parts[1]), height = int.Parse(parts[2]) });
+        }
+        Host.RegisterPrefab(path, atlas);
+        return atlas;
+    }
+
+    /// <summary>A new-feature or achievement pop-up on the UI root, before it is given what to show.</summary>
+    public static NewFunctionNotice Notice()
+    {
+        MainScene();
+        NewFunctionNotice notice = Host.Build<NewFunctionNotice>(n =>
+        {
+            n._NewFunctionAtlas = Atlas("NewFunctionNotice/NewFunctionNotice Atlas");
+            n._ActivityAtlas = Atlas("ActivityIcon/ActivityIcon Atlas");
+            n.ItemObj = Host.Prefab<SevenDayItem>().gameObject;
+        });
+        notice.transform.parent = UIMsgReceive.instance.transform;
+        Host.Frame();
+        return notice;
     }
 
     /// <summary>A sound player: its script on an object with an AudioSource.</summary>

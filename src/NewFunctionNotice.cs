@@ -61,8 +61,7 @@ public class NewFunctionNotice : MonoBehaviour
     {
         NoticeObj.SetActive(false);
         AchieveObj.SetActive(false);
-        // InitIconText is not called, so _IconTextParam stays empty and SetIconText never changes
-        // the sprite.
+        InitIconText();
         InitNewNoticeUIAtlas();
         InitActivityAtlas();
     }

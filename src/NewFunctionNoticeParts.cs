@@ -34,9 +34,23 @@ public class SevenDayItem : MonoBehaviour
     public bool StartLoading;
     public string EffectColor = string.Empty;
 
+    /// <summary>A fresh slot of the owner's pop-up: no effect until an icon is loaded.</summary>
     public void init(GameObject owner)
     {
-        throw new System.NotImplementedException("New-feature and achievement pop-ups (NewFunctionNotice)");
+        OpenEffect = false;
+        StartLoading = false;
+        ItemEffect.gameObject.SetActive(false);
+    }
+
+    void Update()
+    {
+        if (!StartLoading || ItemTex.mainTexture == null)
+        {
+            return;
+        }
+        StartLoading = false;
+        ItemEffect.gameObject.SetActive(OpenEffect);
+        EquipUtil.AddItemEffect(ItemEffect, OpenEffect ? EffectColor : string.Empty);
     }
 }
 
@@ -44,9 +58,17 @@ public class NewFunctionNoticeController : MonoBehaviour
 {
     public static NewFunctionNoticeController Instance;
 
-    /// <summary>Tweens the pop-up out, then destroys it.</summary>
+    public float CloseTime = 0.3f;
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
+    /// <summary>Shrinks the pop-up (a notice or an achievement alike) with an iTween, then destroys it.</summary>
     public void CloseTween(GameObject go, bool isAchieve = false)
     {
-        throw new System.NotImplementedException("New-feature and achievement pop-ups (NewFunctionNotice)");
+        iTween.ScaleTo(go, Vector3.zero, CloseTime);
+        Destroy(go, CloseTime);
     }
 }

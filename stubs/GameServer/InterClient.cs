@@ -217,9 +217,12 @@ public class InterClient
         Reply(() => mMap.mMap_ID = map);
     }
 
+    /// <summary>Grants an achievement's reward; the answer says it is no longer to be shown.</summary>
     public void ReqAchGift(int id)
     {
-        throw new System.NotImplementedException("New-feature and achievement pop-ups (NewFunctionNotice)");
+        Requests.Add("ReqAchGift " + id);
+        var ret = new Dictionary<object, object> { { "id", id }, { "showflag", 0 } };
+        Reply(() => MsgDispatch.SendMessage((int)ResultCode.ReqAchieveRet, ret));
     }
 
     public void VcoinShopList(int page, int type)

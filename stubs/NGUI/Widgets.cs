@@ -1,5 +1,6 @@
 // Stand-in for NGUI's widgets (UIWidget, UILabel, UISprite, UITexture, UIAtlas): the members the game's
 // scripts call, holding what a widget would draw; the host's screen dump shows it.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -72,9 +73,14 @@ public class UISprite : UIWidget
     public UIAtlas atlas { get { return mAtlas; } set { mAtlas = value; } }
     public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
 
+    /// <summary>Takes the sprite's own size from the atlas.</summary>
     public override void MakePixelPerfect()
     {
-        throw new System.NotImplementedException("New-feature and achievement pop-ups (NewFunctionNotice)");
+        base.MakePixelPerfect();
+        UISpriteData sprite = mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null;
+        if (sprite == null) return;
+        mWidth = sprite.width;
+        mHeight = sprite.height;
     }
 
     internal override string Describe() { return "sprite \"" + mSpriteName + "\" " + mWidth + "x" + mHeight; }
@@ -111,5 +117,17 @@ public class UITexture : UIWidget
     }
 }
 
-/// <summary>A sprite sheet; its art is a placeholder.</summary>
-public class UIAtlas : MonoBehaviour { }
+public class UISpriteData
+{
+    public string name;
+    public int width;
+    public int height;
+}
+
+/// <summary>A sprite sheet: its art is a placeholder, it knows its sprites' sizes.</summary>
+public class UIAtlas : MonoBehaviour
+{
+    public List<UISpriteData> spriteList = new List<UISpriteData>();
+
+    public UISpriteData GetSprite(string name) { return spriteList.Find(s => s.name == name); }
+}
