@@ -72,8 +72,22 @@ public static class Program
                 Console.WriteLine();
                 Console.Write(Host.Dump());
                 return 0;
+            case "levels":
+                SuccessiveLevelsPanel levels = Scenes.Levels();
+                Host.Run(0.5f);
+                Console.Write(Host.Dump());
+                return 0;
+            case "result":
+                SuccessiveResult result = Scenes.Result();
+                var win = new SuccessiveLevelsResult { IsWin = 1, NextCanChallenge = 1, CountDowm = 5, CurrentLevelsId = 205, NextLevelsId = 206 };
+                win.RewardInfos.Add(new SuccessiveRewardInfo { Id = 1001, Num = 1 });
+                win.RewardInfos.Add(new SuccessiveRewardInfo { Id = 1003, Num = 20 });
+                result.SetDate(win);
+                Host.Run(1.5f);
+                Console.Write(Host.Dump());
+                return 0;
             default:
-                Console.WriteLine("usage: dotnet run --project example -- <screen>   screens: sounds, reward, shenlu, equip <name>, medal <kind>, notice, achieve");
+                Console.WriteLine("usage: dotnet run --project example -- <screen>   screens: sounds, reward, shenlu, equip <name>, medal <kind>, notice, achieve, levels, result");
                 return 1;
         }
     }

@@ -18,6 +18,7 @@ public static class Scenes
         root.itemTipPanel.gameObject.SetActive(false);
         root.AlertLabel.gameObject.SetActive(false);
         root.SucceedEffect.SetActive(false);
+        root.HelpPanel.gameObject.SetActive(false);
         Widget<AfMenuController>();
         Widget<NewFunctionNoticeController>();
         return root;
@@ -123,6 +124,43 @@ public static class Scenes
         notice.transform.parent = UIMsgReceive.instance.transform;
         Host.Frame();
         return notice;
+    }
+
+    /// <summary>The challenge levels' panel with three chapters, on the UI root.</summary>
+    public static SuccessiveLevelsPanel Levels()
+    {
+        MainScene();
+        SuccessiveLevelsPanel panel = Host.Build<SuccessiveLevelsPanel>(p =>
+        {
+            p.LevelMenuItem = new SuccessiveLevelMenu[3];
+            for (int i = 0; i < 3; i++)
+            {
+                p.LevelMenuItem[i] = Host.Build<SuccessiveLevelMenu>();
+                p.LevelMenuItem[i].name = "Chapter" + (i + 1);
+                p.LevelMenuItem[i].transform.parent = p.transform;
+            }
+            p.SuccessiveLevelItemPrefabL = Host.Prefab<SuccessiveLevelItem>();
+            p.SuccessiveLevelItemPrefabR = Host.Prefab<SuccessiveLevelItem>();
+        });
+        panel.transform.parent = UIMsgReceive.instance.transform;
+        return panel;
+    }
+
+    /// <summary>The result screen of a challenge level's fight, on the UI root, before SetDate.</summary>
+    public static SuccessiveResult Result()
+    {
+        MainScene();
+        SuccessiveResult result = Host.Build<SuccessiveResult>(r =>
+        {
+            r.gameObject.AddComponent<UIPanel>();
+            r.ItemPrefab = Host.Prefab<RewardItem>().gameObject;
+        });
+        result.ItemTran.gameObject.AddComponent<UIGrid>();
+        result.WinNext.parent = result.Win;
+        result.WinNoNext.parent = result.Win;
+        result.transform.parent = UIMsgReceive.instance.transform;
+        Host.Frame();
+        return result;
     }
 
     /// <summary>A sound player: its script on an object with an AudioSource.</summary>

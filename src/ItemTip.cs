@@ -41,9 +41,17 @@ public class ItemTipPanel : MonoBehaviour
 /// <summary>A help text in a window of its own.</summary>
 public class HelpPanel : MonoBehaviour
 {
+    public UILabel TitleLabel;
+    public UILabel TextLabel;
+
+    /// <summary>Shows the text in a box of that size; depth and font are the renderer's.</summary>
     public void ShowHelp(string title, string text, int depth, string font, int width, int height)
     {
-        throw new System.NotImplementedException("Challenge levels (SuccessiveLevelsPanel, SuccessiveResult)");
+        TitleLabel.text = title;
+        TextLabel.text = text;
+        TextLabel.width = width;
+        TextLabel.height = height;
+        gameObject.SetActive(true);
     }
 }
 

@@ -92,6 +92,27 @@ public class InterClient
         public List<Tier> tiers;
     }
 
+    public class Level
+    {
+        public string name;
+        public string boss;
+        public int power;
+    }
+
+    public class Chapter
+    {
+        public List<Level> levels;
+    }
+
+    /// <summary>The challenge levels: the chapter reached and the levels cleared in it.</summary>
+    public class Successive
+    {
+        public int reached;
+        public int cleared;
+        public string rule;
+        public List<Chapter> chapters;
+    }
+
     public class ServerData
     {
         public InterCharacter character;
@@ -99,6 +120,7 @@ public class InterClient
         public List<ItemRecord> items;
         public List<ObtainWays> obtainWays;
         public List<Accessory> accessories;
+        public Successive successive;
     }
 
     public InterCharacter mMainCharacter;
@@ -209,6 +231,42 @@ public class InterClient
         }
         string stars = string.Join("#", ways.stars.ConvertAll(st => st.sprite + "_" + st.name + "_" + st.count));
         TalkWindow(68, 1, ways.title + "@" + stars + "@" + ways.subtitle + "@" + rows);
+    }
+
+    /// <summary>
+    /// A chapter (-1: the one reached) as "chapter#reached#current#num_name_boss_power#…": current is
+    /// the level to fight, 0 before the first fight and -1 once the chapter is cleared; reached is -1
+    /// once every chapter is.
+    /// </summary>
+    public void ReqSuccessiveLevelsInfo(int chapter)
+    {
+        Successive game = data.successive;
+        int chapterId = chapter == -1 ? game.reached : chapter;
+        int current = chapterId < game.reached ? -1 : game.cleared == 0 ? 0 : game.cleared + 1;
+        int reached = game.reached > game.chapters.Count ? -1 : game.reached;
+        List<Level> levels = game.chapters[chapterId - 1].levels;
+        var parts = new List<string> { chapterId.ToString(), reached.ToString(), current.ToString() };
+        for (int i = 0; i < levels.Count; i++)
+        {
+            parts.Add((i + 1) + "_" + levels[i].name + "_" + levels[i].boss + "_" + levels[i].power);
+        }
+        string info = string.Join("#", parts);
+        Reply(() => MsgDispatch.SendMessage(MsgHandlerType.MsgTypeSuccessiveLevelsInfo, info));
+    }
+
+    public void ReqSuccessiveLevelsRule()
+    {
+        Reply(() => MsgDispatch.SendMessage(MsgHandlerType.MsgTypeSuccessiveLevelsRule, data.successive.rule));
+    }
+
+    public void ReqSuccessiveLevelsFight(int levelId)
+    {
+        Requests.Add("ReqSuccessiveLevelsFight " + levelId);
+    }
+
+    public void ReqSuccessiveLevelsBack()
+    {
+        Requests.Add("ReqSuccessiveLevelsBack");
     }
 
     /// <summary>Flies the player to a cell of a map.</summary>
