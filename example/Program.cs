@@ -86,8 +86,14 @@ public static class Program
                 Host.Run(1.5f);
                 Console.Write(Host.Dump());
                 return 0;
+            case "activity":
+            case "task":
+                TaskActivity board = Scenes.Board(screen == "task" ? "日常任务" : "每日活动");
+                Host.Run(0.3f);
+                Console.Write(Host.Dump());
+                return 0;
             default:
-                Console.WriteLine("usage: dotnet run --project example -- <screen>   screens: sounds, reward, shenlu, equip <name>, medal <kind>, notice, achieve, levels, result");
+                Console.WriteLine("usage: dotnet run --project example -- <screen>   screens: sounds, reward, shenlu, equip <name>, medal <kind>, notice, achieve, levels, result, activity, task");
                 return 1;
         }
     }

@@ -163,6 +163,24 @@ public static class Scenes
         return result;
     }
 
+    /// <summary>The activity board, opened as 每日活动 (the activities) or 日常任务 (the tasks).</summary>
+    public static TaskActivity Board(string menu)
+    {
+        MainScene();
+        TaskActivity board = Host.Prefab<TaskActivity>(b =>
+        {
+            b.ObjPrefab = Host.Prefab<TaskActivityObj>(o => o.mTaskActivityDrag = o.gameObject.AddComponent<TaskActivityDrag>()).gameObject;
+            b.PointPrefab = Host.Prefab<TaskActivityPoint>().gameObject;
+            b.PointTran = new GameObject("PointTran").transform;
+            b.PointTran.parent = b.transform;
+            b.PointTran.gameObject.AddComponent<UIGrid>();
+        });
+        Window(board, "每日活动");
+        Window(board, "日常任务");
+        Open(menu, null, null);
+        return Child<TaskActivity>(UIMsgReceive.instance);
+    }
+
     /// <summary>A sound player: its script on an object with an AudioSource.</summary>
     public static T Sound<T>() where T : MonoBehaviour
     {

@@ -56,6 +56,9 @@ namespace UnityEngine
         /// <summary>A tap on a widget, as NGUI's camera sends it.</summary>
         public static void Click(GameObject go) { go.SendMessage("OnPress", true); go.SendMessage("OnPress", false); go.SendMessage("OnClick"); }
 
+        /// <summary>A drag across a widget, as NGUI's camera sends it.</summary>
+        public static void Drag(GameObject go, Vector2 delta) { go.SendMessage("OnPress", true); go.SendMessage("OnDrag", delta); go.SendMessage("OnPress", false); }
+
         /// <summary>The application gains or loses focus.</summary>
         public static void Focus(bool focus)
         {
