@@ -92,8 +92,20 @@ public static class Program
                 Host.Run(0.3f);
                 Console.Write(Host.Dump());
                 return 0;
+            case "tujing":
+                TuJingItem row = Scenes.Objective("击杀精英boss", "m1*120*45*x*Guard", 1, 3);
+                Host.Frame();
+                Console.Write(Host.Dump());
+                row.OnGoClick();
+                Console.WriteLine("route: " + DisplayMap.mRoute);
+                return 0;
+            case "assistant":
+                Scenes.Assistant();
+                Host.Frame();
+                Console.Write(Host.Dump());
+                return 0;
             default:
-                Console.WriteLine("usage: dotnet run --project example -- <screen>   screens: sounds, reward, shenlu, equip <name>, medal <kind>, notice, achieve, levels, result, activity, task");
+                Console.WriteLine("usage: dotnet run --project example -- <screen>   screens: sounds, reward, shenlu, equip <name>, medal <kind>, notice, achieve, levels, result, activity, task, tujing, assistant");
                 return 1;
         }
     }

@@ -11,6 +11,8 @@ public static class Scenes
         Host.Reset();
         ResourceServer.Start();
         DisplayMap.mTarget = null;
+        DisplayMap.mLayerMid = new MapLayer();
+        DisplayMap.mRoute = null;
         Global.mInterClient = new InterClient();
         UIMsgReceive root = Host.Build<UIMsgReceive>();
         root.name = "UI Root";
@@ -25,9 +27,9 @@ public static class Scenes
     }
 
     /// <summary>A widget of the UI, built and placed under the UI root.</summary>
-    public static T Widget<T>() where T : Component
+    public static T Widget<T>(System.Action<T> given = null) where T : Component
     {
-        T widget = Host.Build<T>();
+        T widget = Host.Build<T>(given);
         widget.transform.parent = UIMsgReceive.instance.transform;
         return widget;
     }
@@ -179,6 +181,41 @@ public static class Scenes
         Window(board, "日常任务");
         Open(menu, null, null);
         return Child<TaskActivity>(UIMsgReceive.instance);
+    }
+
+    /// <summary>An objective row on the UI root, the player on the map, its fields set.</summary>
+    public static TuJingItem Objective(string name, string eventStr, int now, int max)
+    {
+        MainScene();
+        DisplayMap.mTarget = new DisplayObjectPlayer { mName = "逍遥子" };
+        NewFaBao controller = Widget<NewFaBao>();
+        TuJingItem row = Widget<TuJingItem>(t => t.gameMainObject = UIMsgReceive.instance._xmlDataParse);
+        row.tuJingName = name;
+        row.eventStr = eventStr;
+        row.nowCiShu = now;
+        row.maxCiShu = max;
+        row.onceJingYan = 5000;
+        row.SetData(controller);
+        return row;
+    }
+
+    /// <summary>The small assistant, opened as a window of the UI root.</summary>
+    public static SmallAssistantPanel Assistant()
+    {
+        MainScene();
+        SmallAssistantPanel prefab = Host.Prefab<SmallAssistantPanel>(p =>
+        {
+            p.labelList = new List<UILabel>();
+            for (int i = 0; i < 7; i++)
+            {
+                var label = new GameObject("label" + i);
+                label.transform.parent = p.transform;
+                p.labelList.Add(label.AddComponent<UILabel>());
+            }
+        });
+        Window(prefab, "小助手");
+        Open("小助手", null, null);
+        return Child<SmallAssistantPanel>(UIMsgReceive.instance);
     }
 
     /// <summary>A sound player: its script on an object with an AudioSource.</summary>

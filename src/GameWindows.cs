@@ -20,9 +20,10 @@ public class AfMenuController : MonoBehaviour
 
 public static class LeiShenWindow
 {
+    /// <summary>Whether the game runs on a phone.</summary>
     public static bool IsMobile()
     {
-        throw new System.NotImplementedException("Objective row and small assistant (TuJingItem, SmallAssistantPanel)");
+        return Application.isMobilePlatform;
     }
 }
 

@@ -28,6 +28,18 @@ public class UIMsgReceive : MonoBehaviour
         instance = this;
         Global.uiMsgReceive = this;
         Global.mUIReceive = gameObject;
+        LoadFunctionLevel();
+    }
+
+    /// <summary>The levels that open the features, from Resources/Config/FunctionLevel ("name level" a line).</summary>
+    private void LoadFunctionLevel()
+    {
+        TextAsset levels = Resources.Load("Config/FunctionLevel", typeof(TextAsset)) as TextAsset;
+        foreach (string line in levels.text.Split(new[] { '\n' }, System.StringSplitOptions.RemoveEmptyEntries))
+        {
+            string[] parts = line.Split(' ');
+            FunctionLevel[parts[0]] = int.Parse(parts[1]);
+        }
     }
 
     /// <summary>
