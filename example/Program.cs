@@ -10,6 +10,15 @@ public static class Program
         string screen = args.Length > 0 ? args[0] : string.Empty;
         switch (screen)
         {
+            case "":
+                Scenes.MainScene();
+                Host.Run(1f);
+                Console.WriteLine("SDK calls: " + string.Join(", ", com.brivania.library.AFSDK.Calls));
+                Console.WriteLine("Client_Url: " + Recieve.GetSDKValue("Client_Url"));
+                Console.WriteLine("best address: " + PlayerPrefs.GetString("the_best_ip") + ":" + PlayerPrefs.GetString("the_best_port"));
+                Console.WriteLine("uid: " + GameObject.Find("unity3d").GetComponent<Recieve>().uid);
+                Console.WriteLine("update prompt: " + com.brivania.library.SupportClass.Prompt);
+                return 0;
             case "sounds":
                 var (attack, login, drop) = Scenes.Sounds();
                 attack.PlaySound(1201);
@@ -105,7 +114,7 @@ public static class Program
                 Console.Write(Host.Dump());
                 return 0;
             default:
-                Console.WriteLine("usage: dotnet run --project example -- <screen>   screens: sounds, reward, shenlu, equip <name>, medal <kind>, notice, achieve, levels, result, activity, task, tujing, assistant");
+                Console.WriteLine("usage: dotnet run --project example [-- <screen>]   no screen: start and login; screens: sounds, reward, shenlu, equip <name>, medal <kind>, notice, achieve, levels, result, activity, task, tujing, assistant");
                 return 1;
         }
     }

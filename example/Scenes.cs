@@ -23,6 +23,9 @@ public static class Scenes
         root.HelpPanel.gameObject.SetActive(false);
         Widget<AfMenuController>();
         Widget<NewFunctionNoticeController>();
+        com.brivania.library.AFSDK.Reset();
+        com.brivania.library.SupportClass.Reset();
+        new GameObject("unity3d").AddComponent<Recieve>();
         return root;
     }
 

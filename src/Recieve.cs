@@ -24,6 +24,7 @@ public class Recieve : MonoBehaviour {
     private IEnumerator Start () 
 	{
         CallSDKFun("globalInit", "unity3d", 0);
+        StartCoroutine(DoSetupBestIP());
         yield return null;
         CallSDKFun("AF_Init");
 	}

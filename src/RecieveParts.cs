@@ -6,7 +6,7 @@ public static class config
     /// <summary>The resource server's address.</summary>
     public static string serverRes
     {
-        get { throw new System.NotImplementedException("SDK bridge, update check and device calls (Recieve, SDKApi)"); }
+        get { return ResourceServer.Address; }
     }
 }
 
@@ -15,17 +15,33 @@ public class Coroutine<T>
 {
     public Coroutine coroutine;
 
-    public T Value
+    public T Value { get; private set; }
+
+    /// <summary>Runs the routine, keeping the values of type T that it yields instead of waiting on them.</summary>
+    internal IEnumerator Run(IEnumerator routine)
     {
-        get { throw new System.NotImplementedException("SDK bridge, update check and device calls (Recieve, SDKApi)"); }
+        while (routine.MoveNext())
+        {
+            if (routine.Current is T value)
+            {
+                Value = value;
+            }
+            else
+            {
+                yield return routine.Current;
+            }
+        }
     }
 }
 
 public static class CoroutineExtensions
 {
+    /// <summary>Starts a routine whose result is the last value of type T it yields; wait on its coroutine.</summary>
     public static Coroutine<T> StartCoroutine<T>(this MonoBehaviour obj, IEnumerator routine)
     {
-        throw new System.NotImplementedException("SDK bridge, update check and device calls (Recieve, SDKApi)");
+        Coroutine<T> result = new Coroutine<T>();
+        result.coroutine = obj.StartCoroutine(result.Run(routine));
+        return result;
     }
 }
 

@@ -20,6 +20,7 @@ public class UIMsgReceive : MonoBehaviour
     public UILabel AlertLabel;
     public AudioSource ClickAudio;
     public GameObject SucceedEffect;
+    public GameObject LoginPanel;
 
     private readonly List<GameObject> windows = new List<GameObject>();
 
@@ -122,11 +123,15 @@ public class UIMsgReceive : MonoBehaviour
 
     public void CloseAllLoginPanel()
     {
-        throw new System.NotImplementedException("SDK bridge, update check and device calls (Recieve, SDKApi)");
+        LoginPanel.SetActive(false);
     }
 
+    /// <summary>An invalid session goes back to login (5632 on the bus).</summary>
     void IsBackToLogin(bool sessionValid)
     {
-        throw new System.NotImplementedException("SDK bridge, update check and device calls (Recieve, SDKApi)");
+        if (!sessionValid)
+        {
+            uiToui(new Msgparam(5632, 0, false));
+        }
     }
 }

@@ -1,13 +1,21 @@
-// Stand-in for the game's CDN (resource server): an HttpListener on this machine serving the files of
-// stubs/www. Its address is one setting, GAME_RESOURCE_SERVER (default http://127.0.0.1:18765/).
+// Stand-in for the game's CDN (resource server) and pay server: an HttpListener on this machine serving
+// the files of stubs/www ({host}, {port} and {closed_port}, a loopback port where nothing listens, filled
+// into its .xml files) and POST …/getcpid, which makes an order id of the posted fields and takes no
+// payment. Its address is one setting, GAME_RESOURCE_SERVER (default http://127.0.0.1:18765/).
 using System;
+using System.Collections.Specialized;
 using System.IO;
 using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 public static class ResourceServer
 {
     private static HttpListener listener;
+    private static int closedPort;
+    private static int orders;
 
     /// <summary>The server's address, ending in '/'.</summary>
     public static string Address
@@ -28,6 +36,10 @@ public static class ResourceServer
         lock (typeof(ResourceServer))
         {
             if (listener != null) return;
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            closedPort = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
             listener = new HttpListener();
             listener.Prefixes.Add(Address);
             listener.Start();
@@ -48,14 +60,41 @@ public static class ResourceServer
 
     private static void Answer(HttpListenerContext context)
     {
-        string path = Path.GetFullPath(Path.Combine(Root, Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/')));
-        if (!path.StartsWith(Root) || !File.Exists(path))
+        string local = Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/');
+        byte[] body;
+        if (context.Request.HttpMethod == "POST" && local.EndsWith("getcpid"))
         {
-            context.Response.StatusCode = 404;
-            return;
+            body = Encoding.UTF8.GetBytes("{\"cpid\": \"" + Order(context.Request) + "\"}");
         }
-        byte[] body = File.ReadAllBytes(path);
+        else
+        {
+            string path = Path.GetFullPath(Path.Combine(Root, local));
+            if (!path.StartsWith(Root) || !File.Exists(path))
+            {
+                context.Response.StatusCode = 404;
+                return;
+            }
+            body = File.ReadAllBytes(path);
+            if (path.EndsWith(".xml")) body = Encoding.UTF8.GetBytes(Fill(Encoding.UTF8.GetString(body)));
+        }
         context.Response.ContentLength64 = body.Length;
         context.Response.OutputStream.Write(body, 0, body.Length);
+    }
+
+    private static string Fill(string text)
+    {
+        var address = new Uri(Address);
+        return text.Replace("{host}", address.Host).Replace("{port}", address.Port.ToString()).Replace("{closed_port}", closedPort.ToString());
+    }
+
+    /// <summary>An order id of zone, role and coins, none without a paying user or coins.</summary>
+    private static string Order(HttpListenerRequest request)
+    {
+        NameValueCollection form;
+        using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
+            form = System.Web.HttpUtility.ParseQueryString(reader.ReadToEnd());
+        int coins;
+        if (string.IsNullOrEmpty(form["paytouser"]) || !int.TryParse(form["coinNum"], out coins) || coins <= 0) return string.Empty;
+        return form["zoneId"] + "-" + form["roleid"] + "-" + coins + "-" + Interlocked.Increment(ref orders);
     }
 }
