@@ -35,8 +35,6 @@ namespace UnityEngine
 
         public void Play() { startedAt = Time.time; }
 
-        public void Stop() { startedAt = -1f; }
-
         internal override string Describe()
         {
             return "audio " + (clip == null ? "none" : clip.name) + (isPlaying ? " playing" : " stopped");
@@ -102,8 +100,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
 
         public static void UnloadUnusedAssets() { }
     }

@@ -28,15 +28,12 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
         private static int frameCount;
 
-        /// <summary>Exceptions that scripts threw into the engine, which Unity logs and goes on.</summary>
-        public static readonly List<Exception> Errors = new List<Exception>();
-
         /// <summary>A new, empty scene: no objects, time 0, no preferences, a fresh data folder.</summary>
         public static void Reset()
         {
             foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
             objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); posted.Clear();
-            prefabs.Clear(); Errors.Clear();
+            prefabs.Clear();
             frameCount = 0; Time.time = 0; Time.deltaTime = 0;
             PlayerPrefs.DeleteAll();
             Input.keys.Clear();
@@ -127,10 +124,10 @@ namespace UnityEngine
             catch (Exception e) { Log(e); }
         }
 
+        /// <summary>Like Unity, the host logs what a script throws and goes on.</summary>
         private static void Log(Exception e)
         {
             if (e is TargetInvocationException t && t.InnerException != null) e = t.InnerException;
-            Errors.Add(e);
             Debug.LogException(e);
         }
 

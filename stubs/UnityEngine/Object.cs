@@ -24,13 +24,9 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-        public static implicit operator bool(Object o) { return o != null; }
-
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
 
         public override int GetHashCode() { return base.GetHashCode(); }
-
-        public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Host.Clone(original); }
 
@@ -168,8 +164,6 @@ namespace UnityEngine
         }
 
         public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index) { return children[index]; }
 
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }
