@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using AFEngine;
 using InterSource;
 using UnityEngine;
 using Xunit;
@@ -13,18 +12,11 @@ public class EquipObtainWayTests
         return list;
     }
 
-    private static List<object> Closings()
-    {
-        var closings = new List<object>();
-        MsgDispatch.AddListener(20480, p => closings.Add(p));
-        return closings;
-    }
-
     [Fact]
     public void EquipmentWaysShowItemsAndRowsAndARowClickFliesWithoutTheClosingMessage()
     {
         EquipObtainWayPanel panel = Scenes.EquipObtainWay("装备获取");
-        List<object> closings = Closings();
+        List<object> closings = SdkTests.Listen(20480);
         Host.Frame();
         Host.Frame();
         List<EquipObtainWayItem> items = Children<EquipObtainWayItem>(panel.itemPanel);
@@ -61,7 +53,7 @@ public class EquipObtainWayTests
     public void OtherWaysShowTitleAndStarsAndClosingSendsTheClosingMessage()
     {
         EquipObtainWayPanel panel = Scenes.EquipObtainWay("元神");
-        List<object> closings = Closings();
+        List<object> closings = SdkTests.Listen(20480);
         Host.Frame();
         Host.Frame();
         Assert.False(panel.itemPanel.gameObject.activeSelf);

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Sockets;
 using AFEngine;
 using com.brivania.library;
 using UnityEngine;
@@ -8,20 +6,11 @@ using Xunit;
 
 public class SdkTests
 {
-    private static List<object> Listen(int id)
+    internal static List<object> Listen(int id)
     {
         var received = new List<object>();
         MsgDispatch.AddListener(id, p => received.Add(p));
         return received;
-    }
-
-    private static string ClosedPort()
-    {
-        var socket = new TcpListener(IPAddress.Loopback, 0);
-        socket.Start();
-        int port = ((IPEndPoint)socket.LocalEndpoint).Port;
-        socket.Stop();
-        return port.ToString();
     }
 
     private static Recieve Bridge() { return GameObject.Find("unity3d").GetComponent<Recieve>(); }
@@ -40,7 +29,7 @@ public class SdkTests
         List<object> entered = Listen(5635);
         Recieve.SetSDKValue("Client_Url", "http://old-host/pay");
         PlayerPrefs.SetString("the_best_ip", "127.0.0.1");
-        PlayerPrefs.SetString("the_best_port", ClosedPort());
+        PlayerPrefs.SetString("the_best_port", TryAllUrlsTests.ClosedPort());
         Assert.True(Host.RunUntil(() => SupportClass.Prompt != null && PlayerPrefs.GetString("the_best_ip") != string.Empty, 30));
         var server = new System.Uri(ResourceServer.Address);
         Assert.Equal(server.Port.ToString(), PlayerPrefs.GetString("the_best_port"));

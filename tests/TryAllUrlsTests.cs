@@ -6,15 +6,17 @@ using Xunit;
 
 public class TryAllUrlsTests
 {
-    /// <summary>A loopback address where nothing listens.</summary>
-    private static string ClosedUrl()
+    /// <summary>A loopback port where nothing listens.</summary>
+    internal static string ClosedPort()
     {
         var socket = new TcpListener(IPAddress.Loopback, 0);
         socket.Start();
         int port = ((IPEndPoint)socket.LocalEndpoint).Port;
         socket.Stop();
-        return "http://127.0.0.1:" + port + "/check.html";
+        return port.ToString();
     }
+
+    private static string ClosedUrl() { return "http://127.0.0.1:" + ClosedPort() + "/check.html"; }
 
     private static (WWW, List<WWW>) Connect(string[] urls, WWWForm form)
     {
