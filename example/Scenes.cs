@@ -38,10 +38,9 @@ public static class Scenes
     }
 
     /// <summary>Registers a window prefab that the UI root opens as "FullShieldWindow/name".</summary>
-    public static T Window<T>(T prefab, string name) where T : Component
+    public static void Window(Component prefab, string name)
     {
         Host.RegisterPrefab("FullShieldWindow/" + name, prefab.gameObject);
-        return prefab;
     }
 
     /// <summary>Opens a full-shield window as the game's buttons do.</summary>
