@@ -47,8 +47,6 @@ public static class Program
                 Host.Frame();
                 tier.Init(5302);
                 Show(tier.itemTexture);
-                tier.Init(5302);
-                Show(tier.itemTexture);
                 return 0;
             case "equip":
                 Scenes.EquipObtainWay(args.Length > 1 ? args[1] : "装备获取");

@@ -86,6 +86,7 @@ public class ShenLuItem : MonoBehaviour
         {
             loading.SetActive(false);
         }
+        StartItemEffect();
     }
     void StartItemEffect()
     {

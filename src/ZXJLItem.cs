@@ -148,13 +148,13 @@ public class ZXJLItem : MonoBehaviour
 		{
             loading.SetActive(false);
 		}
-
+		StartItemEffect();
 	}
 	
 	private void StartItemEffect()
     {
-        // StartItemEffect is called right after SetIcon starts an async load, so on the first show
-        // the texture is usually still null and the effect is cleared.
+        // Called right after SetIcon starts an async load, this clears a reused slot's effect;
+        // LoadDone5 calls it again once the texture is set.
         if (itemTexture.mainTexture == null)
         {
             EquipUtil.AddItemEffect(ItemEffect, string.Empty);

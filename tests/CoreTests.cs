@@ -27,10 +27,6 @@ public class CoreTests
         Assert.Equal("1.2万", slot.countLable.text);
         Assert.Equal(64, slot.itemTexture.width);
         Assert.False(slot.loading.activeSelf);
-        Assert.Equal(string.Empty, slot.ItemEffect.spriteName);
-
-        slot.Init(1001, 5);
-        Assert.Equal("5", slot.countLable.text);
         Assert.Equal("huang", slot.ItemEffect.spriteName);
 
         Host.Click(slot.gameObject);
@@ -57,7 +53,6 @@ public class CoreTests
         Assert.True(tier.loading.activeSelf);
         Assert.True(Host.RunUntil(() => !tier.loading.activeSelf, 10));
         Assert.Equal(64, tier.itemTexture.height);
-        tier.Init(5302);
         Assert.Equal("fen", tier.ItemEffect.spriteName);
         Assert.True(tier.ItemEffect.gameObject.activeSelf);
 
