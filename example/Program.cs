@@ -63,7 +63,8 @@ public static class Program
                 Console.Write(Host.Dump());
                 return 0;
             case "notice":
-                Scenes.Notice().ParseXml("<NewFunction><Function><lable text='坐骑功能开启'/><name>坐骑</name></Function></NewFunction>");
+                string feature = args.Length > 1 ? args[1] : "坐骑";
+                Scenes.Notice().ParseXml("<NewFunction><Function><lable text='" + feature + "功能开启'/><name>" + feature + "</name></Function></NewFunction>");
                 Host.Frame();
                 Console.Write(Host.Dump());
                 return 0;
@@ -112,7 +113,7 @@ public static class Program
                 Console.Write(Host.Dump());
                 return 0;
             default:
-                Console.WriteLine("usage: dotnet run --project example [-- <screen>]   no screen: start and login; screens: sounds, reward, shenlu, equip <name>, medal <kind>, notice, achieve, levels, result, activity, task, tujing, assistant");
+                Console.WriteLine("usage: dotnet run --project example [-- <screen>]   no screen: start and login; screens: sounds, reward, shenlu, equip <name>, medal <kind>, notice <feature>, achieve, levels, result, activity, task, tujing, assistant");
                 return 1;
         }
     }

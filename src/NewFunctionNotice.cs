@@ -115,7 +115,7 @@ public class NewFunctionNotice : MonoBehaviour
         _NewFunctionAtlasParam.Add("翅膀", "chibang");
         _NewFunctionAtlasParam.Add("勋章", "Medal");
         _NewFunctionAtlasParam.Add("三足鼎立", "szdl");
-        _NewFunctionAtlasParam.Add("经验试炼", "jyfb");
+        _NewFunctionAtlasParam.Add("经验副本", "jyfb");
         _NewFunctionAtlasParam.Add("降妖除魔", "xycm");
         _NewFunctionAtlasParam.Add("BOSS挑战", "bosstz");
         _NewFunctionAtlasParam.Add("神识之塔", "sszt");

@@ -28,6 +28,9 @@ public class NewFunctionNoticeTests
         notice.ParseXml(Xml("勋章功能开启", "勋章"));
         Assert.Equal((42, 84), (items.icon.width, items.icon.height));
 
+        notice.ParseXml(Xml("经验副本开启", "经验副本"));
+        Assert.Equal(("jyfb", "jyfb_zi"), (items.icon.spriteName, items.iconText.spriteName));
+
         notice.ParseXml(Xml("在线奖励开启", "在线奖励"));
         Assert.Same(notice._ActivityAtlas, items.icon.atlas);
         Assert.Equal("zxjl", items.icon.spriteName);
