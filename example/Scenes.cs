@@ -162,6 +162,9 @@ public static class Scenes
         result.ItemTran.gameObject.AddComponent<UIGrid>();
         result.WinNext.parent = result.Win;
         result.WinNoNext.parent = result.Win;
+        result.Anim1.transform.parent = result.Win;
+        result.Anim2.transform.parent = result.Win;
+        result.Anim3.transform.parent = result.Partycle.transform;
         result.transform.parent = UIMsgReceive.instance.transform;
         Host.Frame();
         return result;

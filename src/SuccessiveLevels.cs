@@ -189,7 +189,7 @@ public class SuccessiveBoosInfo : MonoBehaviour
     }
 }
 
-/// <summary>Cycles its textures on its UITexture, one each FrameTime.</summary>
+/// <summary>Cycles its textures on its UITexture, one each FrameTime, from when it is first shown.</summary>
 public class SuccessiveAnimTexture : MonoBehaviour
 {
     public List<Texture2D> AllTexture = new List<Texture2D>();
@@ -212,6 +212,10 @@ public class SuccessiveAnimTexture : MonoBehaviour
     {
         if (!playing)
         {
+            if (AllTexture.Count > 0)
+            {
+                StartAnim();
+            }
             return;
         }
         time += Time.deltaTime;

@@ -82,6 +82,11 @@ public class SuccessiveTests
             Assert.Equal(2, Active<RewardItem>(screen.ItemTran).Count);
             Assert.Equal(win == 1, screen.CountLabel.gameObject.activeSelf);
             Assert.Equal(win == 0, screen.BackCountLable.gameObject.activeSelf);
+            SuccessiveAnimTexture[] anims = { screen.Anim1, screen.Anim2, screen.Anim3 };
+            Assert.All(anims, a => Assert.Equal(win == 1, a.gameObject.activeInHierarchy && a.Texture.mainTexture != null));
+            Texture particles = screen.Anim3.Texture.mainTexture;
+            Host.Run(0.15f);
+            Assert.Equal(win == 1, particles != screen.Anim3.Texture.mainTexture);
         }
     }
 

@@ -234,14 +234,14 @@ public class InterClient
     }
 
     /// <summary>
-    /// A chapter (-1: the one reached) as "chapter#reached#current#num_name_boss_power#…": current is
+    /// A chapter (-1: the one reached, or the last once every chapter is) as "chapter#reached#current#num_name_boss_power#…": current is
     /// the level to fight, 0 before the first fight and -1 once the chapter is cleared; reached is -1
     /// once every chapter is.
     /// </summary>
     public void ReqSuccessiveLevelsInfo(int chapter)
     {
         Successive game = data.successive;
-        int chapterId = chapter == -1 ? game.reached : chapter;
+        int chapterId = chapter == -1 ? Math.Min(game.reached, game.chapters.Count) : chapter;
         int current = chapterId < game.reached ? -1 : game.cleared == 0 ? 0 : game.cleared + 1;
         int reached = game.reached > game.chapters.Count ? -1 : game.reached;
         List<Level> levels = game.chapters[chapterId - 1].levels;
