@@ -149,6 +149,7 @@ public class ZXJLItem : MonoBehaviour
             loading.SetActive(false);
 		}
 		StartItemEffect();
+
 	}
 	
 	private void StartItemEffect()
