@@ -161,8 +161,8 @@ public class NewMedal : CustomBehavior
             default:
                 break;
         }
-        // PlayUpdateEffect is only cleared by SetMsgToServer. Until the next refresh request,
-        // every handled reply after an upgrade click plays the effect.
+        // PlayUpdateEffect is cleared by SetMsgToServer and by an upgrade click that is short of
+        // essence. Until then, every handled reply after a sent upgrade plays the effect.
         if (PlayUpdateEffect)
         {
              UIMsgReceive.instance.PlaySucceedEffect(new Vector3(150, 25, 0));
@@ -284,6 +284,8 @@ public class NewMedal : CustomBehavior
         else
         {
             upgradeShow.SetActive(true);
+            maxShow.SetActive(false);
+            consumeMaterialLable.gameObject.SetActive(true);
             // The next tier is assumed to be the current type id plus one.
             nextItemTypeID = currentItemTypeID + 1;
 
@@ -415,8 +417,8 @@ public class NewMedal : CustomBehavior
             default:
                 break;
         }
-        // This is set on every click, whichever branch ran above.
-        PlayUpdateEffect = true;
+        // True only when the counts let the upgrade request above be sent.
+        PlayUpdateEffect = consumeMaterial <= ownMaterial;
     }
 
     /// <summary>

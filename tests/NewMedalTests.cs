@@ -40,6 +40,14 @@ public class NewMedalTests
         Assert.False(medal.upgradeShow.activeSelf);
         Assert.False(medal.consumeMaterialLable.gameObject.activeSelf);
 
+        Scenes.Open("角色", "魂珠", null);
+        Host.Frame();
+        Assert.Same(medal, Scenes.Child<NewMedal>(UIMsgReceive.instance));
+        Assert.Equal("一阶魂珠", medal.nowName.text);
+        Assert.True(medal.upgradeShow.activeSelf);
+        Assert.False(medal.maxShow.activeSelf);
+        Assert.True(medal.consumeMaterialLable.gameObject.activeSelf);
+
         medal.GoToMall();
         Assert.Equal(0, Mall.CurPage);
         Assert.Contains("VcoinShopList 0 0", Global.mInterClient.Requests);
