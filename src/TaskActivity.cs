@@ -96,13 +96,14 @@ public class TaskActivity : CustomBehavior
                     }
                 }
             }
-            // Runs whether or not the version text parsed; a failed version request shows nothing
-            // and leaves the loading overlay visible.
+            // Runs whether or not the version text parsed; a failed version request still shows
+            // the cached or bundled list.
             GetData();
         }
         else
         {
             Debug.Log("GetActivityVersionError:" + getVersion.error);
+            GetData();
         }
     }
     IEnumerator GetTaskVersion()
@@ -137,6 +138,7 @@ public class TaskActivity : CustomBehavior
         else
         {
             Debug.Log("GetTaskVersionError:" + getVersion.error);
+            GetData();
         }
     }
 

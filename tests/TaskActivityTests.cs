@@ -47,8 +47,11 @@ public class TaskActivityTests
         {
             board = Scenes.Board("每日活动");
             Host.Run(0.5f);
-            Assert.Empty(Cards(board));
-            Assert.True(UIMsgReceive.instance.JiaZai.activeSelf);
+            Assert.Equal("每日签到", Cards(board)[0].NameLabel.text);
+            Assert.False(UIMsgReceive.instance.JiaZai.activeSelf);
+            board = Scenes.Board("日常任务");
+            Host.Run(0.5f);
+            Assert.Equal("击杀地图boss", Cards(board)[0].NameLabel.text);
         }
         finally { StaticData.MAINURL = server; }
     }
