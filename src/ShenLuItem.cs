@@ -19,6 +19,7 @@ public class ShenLuItem : MonoBehaviour
     private string EffectColor = string.Empty;
     private bool OpenEffect = false;
     private int quality;
+    private Material m;
     void Awake()
     {
         loading.SetActive(false);
@@ -57,7 +58,7 @@ public class ShenLuItem : MonoBehaviour
     }
     /// <summary>
     /// With null data, the loading indicator stays visible. Each successful load builds a new
-    /// material from Item_Shader.
+    /// material from Item_Shader and destroys the previous one.
     /// </summary>
     void LoadDone5(object retValue, object param)
     {
@@ -74,7 +75,11 @@ public class ShenLuItem : MonoBehaviour
         if (texture != null)
         {
 
-            Material m = new Material(Item_Shader);
+            if (m != null)
+            {
+                Destroy(m);
+            }
+            m = new Material(Item_Shader);
 
             m.mainTexture = texture;
             itemTexture.material = m;

@@ -50,6 +50,8 @@ public class ZXJLItem : MonoBehaviour
 
     private string ImageFormat = ".png";
 
+    private Material itemMat;
+
         void Awake()
         {
             // 默认设置为加载中
@@ -58,8 +60,8 @@ public class ZXJLItem : MonoBehaviour
 
         public void Init(int i,int count)
         {
-            // The count label is set only when count > 0, so a reused slot keeps its earlier text
-            // for zero.
+            // The count label is cleared here and set only when count > 0.
+            countLable.text = string.Empty;
             itemCount = count;
             itemId = i;
             loading.SetActive(true);
@@ -137,8 +139,12 @@ public class ZXJLItem : MonoBehaviour
 		if (texture != null)
 		{
 			// Each load makes a new material using Item_Shader, so the icon does not share the
-			// atlas material.
-			Material itemMat = new Material(Item_Shader);
+			// atlas material; the one from the previous load is destroyed.
+			if (itemMat != null)
+			{
+				Destroy(itemMat);
+			}
+			itemMat = new Material(Item_Shader);
 			itemMat.mainTexture = texture;
 			itemTexture.material = itemMat;
             itemTexture.MakePixelPerfect();
