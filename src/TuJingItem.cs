@@ -85,6 +85,9 @@ public class TuJingItem : MonoBehaviour
     /// </summary>
     private string npcTarget=string.Empty;
 
+    // 寻找目标对象的协程
+    private Coroutine findTarget;
+
     public XmlDataParse gameMainObject = null;
 
     // 引用
@@ -209,7 +212,8 @@ public class TuJingItem : MonoBehaviour
         {
 		    if(nowCiShu < maxCiShu)
 		    {
-		        // For these two targets the name is replaced by whichever player stands at (x, y).
+		        string target = npcTarget;
+		        // For these two targets this walk's target is whichever player stands at (x, y).
 		        // If nobody is found yet, the player walks there and the coroutine keeps polling
 		        // for that player.
 		        if (npcTarget == "武林争霸" || npcTarget == "皇城争霸")
@@ -218,25 +222,29 @@ public class TuJingItem : MonoBehaviour
 		            if (player != null)
 		            {
 		                //替换
-		                npcTarget = player.mName;
+		                target = player.mName;
 		            }
 		            else
 		            {
 		                DisplayMap.CrossAutoFindRoad(mapName, x, y, npcTarget, 1, false);
 		                // The coroutine runs on Global.uiMsgReceive so that polling continues if
-		                // this row is disabled or destroyed.
-		                Global.uiMsgReceive.StartCoroutine(FindTargetObj());
+		                // this row is disabled or destroyed; a new click stops the earlier one.
+		                if (findTarget != null)
+		                {
+		                    Global.uiMsgReceive.StopCoroutine(findTarget);
+		                }
+		                findTarget = Global.uiMsgReceive.StartCoroutine(FindTargetObj());
 		                return;
 		            }
 		        }
                 // The map, position and target are saved as the last search target only on this
                 // direct path, not on the deferred coroutine path.
-                DisplayMap.CrossAutoFindRoad(mapName, x, y, npcTarget, 1, false);
+                DisplayMap.CrossAutoFindRoad(mapName, x, y, target, 1, false);
 
                 DisplayMap.mLastFindMap = mapName;
                 DisplayMap.mLastFindMapX = x;
                 DisplayMap.mLastFindMapY = y;
-                DisplayMap.mLastFindTargetName = npcTarget;
+                DisplayMap.mLastFindTargetName = target;
 		    }
 		}
         // Running out of attempts only shows an alert. OnAddClick below still runs in every case
@@ -261,7 +269,8 @@ public class TuJingItem : MonoBehaviour
     IEnumerator FindTargetObj()
     {
         DisplayObjectPlayer player = null;
-        // Polls once per second without end until a player is at (x, y). Nothing else stops it.
+        // Polls once per second until a player is at (x, y), or until this row starts another
+        // search.
         while (true)
         {
             player = (DisplayObjectPlayer)DisplayMap.mLayerMid.find_object_position(x, y);

@@ -1,5 +1,5 @@
 // Stand-in for Unity's MonoBehaviour and its coroutines: StartCoroutine by IEnumerator or by name,
-// StopCoroutine by name, Invoke, and the yield instructions the game's scripts use.
+// StopCoroutine by name or by the Coroutine started, Invoke, and the yield instructions the game's scripts use.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -44,6 +44,8 @@ namespace UnityEngine
             foreach (Coroutine c in Host.coroutines)
                 if (c.owner == this && c.methodName == methodName) c.done = true;
         }
+
+        public void StopCoroutine(Coroutine routine) { routine.done = true; }
 
         public void StopAllCoroutines()
         {
