@@ -21,6 +21,7 @@ public class TryAllUrls
     public void Connect()
     {
         mUrlIndex = -1;
+        mList = new List<WWW>();
         SubConnect(null);
     }
 
