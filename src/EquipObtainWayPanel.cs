@@ -80,12 +80,12 @@ public class EquipObtainWayPanel : CustomBehavior
 
     void OnEnable()
     {
-        MsgDispatch.AddListener((int)MsgID.MsgID_TalkWindow, OnNpcTalkWindow); ;
+        MsgDispatch.AddListener((int)MsgID.MsgID_TalkWindow, OnNpcTalkWindow);
     }
 
     void OnDisable()
     {
-        MsgDispatch.RemoveListener((int)MsgID.MsgID_TalkWindow, OnNpcTalkWindow); ;
+        MsgDispatch.RemoveListener((int)MsgID.MsgID_TalkWindow, OnNpcTalkWindow);
     }
 
     /// <summary>

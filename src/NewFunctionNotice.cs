@@ -241,7 +241,7 @@ public class NewFunctionNotice : MonoBehaviour
                         }
 
                     }
-                    GameObject g = (GameObject)Instantiate(ItemObj);
+                    GameObject g = Instantiate(ItemObj);
                     g.transform.parent = ItemTran;
                     g.transform.localScale = Vector3.one;
                     g.transform.localPosition = Vector3.zero;

@@ -60,12 +60,12 @@ public class NewMedal : CustomBehavior
     /// </summary>
     void OnEnable()
     {
-        MsgDispatch.AddListener((int)MsgID.MsgID_TalkWindow, ReceiveTalkWindow); ;
+        MsgDispatch.AddListener((int)MsgID.MsgID_TalkWindow, ReceiveTalkWindow);
     }
 
     void OnDisable()
     {
-        MsgDispatch.RemoveListener((int)MsgID.MsgID_TalkWindow, ReceiveTalkWindow); ;
+        MsgDispatch.RemoveListener((int)MsgID.MsgID_TalkWindow, ReceiveTalkWindow);
     }
 
     public static event openJiFenShop OnButtonClcik;

@@ -197,7 +197,7 @@ public class SuccessiveResult : MonoBehaviour
             mGrid = ItemTran.GetComponent<UIGrid>();
             for (int i = 0; i < rewardCount; i++)
             {
-                GameObject item = GameObject.Instantiate(ItemPrefab) as GameObject;
+                GameObject item = GameObject.Instantiate(ItemPrefab);
                 item.transform.parent = ItemTran;
                 item.transform.localScale = Vector3.one;
                 item.transform.localPosition = Vector3.zero;

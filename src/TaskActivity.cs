@@ -272,7 +272,7 @@ public class TaskActivity : CustomBehavior
             //根据是否已经打开副本界面进行逻辑上的判断
             if (Global.uiMsgReceive.IsOpenFW)
             {
-                GameObject Obj = GameObject.Instantiate(ObjPrefab) as GameObject;
+                GameObject Obj = GameObject.Instantiate(ObjPrefab);
                 Obj.name = mObjs[i].ID.ToString();
                 Obj.transform.parent = ObjTran;
                 Obj.transform.localScale = Vector3.one;
@@ -301,7 +301,7 @@ public class TaskActivity : CustomBehavior
                 // index.
                 if (mObjs[i].Name != "符文禁地")
                 {
-                    GameObject Obj = GameObject.Instantiate(ObjPrefab) as GameObject;
+                    GameObject Obj = GameObject.Instantiate(ObjPrefab);
                     Obj.name = mObjs[i].ID.ToString();
                     Obj.transform.parent = ObjTran;
                     Obj.transform.localScale = Vector3.one;
@@ -352,7 +352,7 @@ public class TaskActivity : CustomBehavior
         DownPoints.Clear();
         for (int i = 0; i < Page; i++)
         {
-            GameObject DownObj = GameObject.Instantiate(PointPrefab) as GameObject;
+            GameObject DownObj = GameObject.Instantiate(PointPrefab);
             DownObj.name = i.ToString();
             DownObj.transform.parent = PointTran;
             DownObj.transform.localScale = Vector3.one;

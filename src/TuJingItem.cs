@@ -130,7 +130,7 @@ public class TuJingItem : MonoBehaviour
         {
             // A non-zero x or y means the objective has a map target, so the name is underlined as
             // a clickable link.
-            tuJingNameLable.text = "[u]" + tuJingName.ToString() + "[/u]";
+            tuJingNameLable.text = "[u]" + tuJingName + "[/u]";
 
             // Both branches hide the fly button; the add button is hidden only while attempts
             // remain.
@@ -150,7 +150,7 @@ public class TuJingItem : MonoBehaviour
         }
         else
         {
-            tuJingNameLable.text = tuJingName.ToString();
+            tuJingNameLable.text = tuJingName;
         }
 
         //次数
@@ -343,22 +343,22 @@ public class TuJingItem : MonoBehaviour
             case "击杀精英boss":
             case "击杀地图boss":
             //弹窗
-                msgFullShield = new FullShieldWindowMsg("BOSS", null, (int)0);
+                msgFullShield = new FullShieldWindowMsg("BOSS", null, 0);
                 msgPara = new InterSource.Msgparam((int)InterSource.SOURCEUI.CTRL_UI, 0, msgFullShield);
                 break;
             case "击杀世界boss":
-                msgFullShield = new FullShieldWindowMsg("BOSS", null, (int)1);
+                msgFullShield = new FullShieldWindowMsg("BOSS", null, 1);
                 msgPara = new InterSource.Msgparam((int)InterSource.SOURCEUI.CTRL_UI, 0, msgFullShield);
                 break;
             case "击杀VIPboss":
-                msgFullShield = new FullShieldWindowMsg("BOSS", null, (int)2);
+                msgFullShield = new FullShieldWindowMsg("BOSS", null, 2);
                 msgPara = new InterSource.Msgparam((int)InterSource.SOURCEUI.CTRL_UI, 0, msgFullShield);
                 break;
             // The shop is opened by a request and a page change, not by a pop-up message, so
             // msgFullShield stays null and nothing is sent below.
             case "商城消费":
                 Global.mInterClient.VcoinShopList(0, 0);
-                Mall.SetCurPage((int)0);
+                Mall.SetCurPage(0);
                 break;
             case "每日充值":
                 msgFullShield = new FullShieldWindowMsg("充值", null, null);

@@ -30,8 +30,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Host.Clone(original); }
 
-        public static Object Instantiate(Object original) { return Host.Clone(original); }
-
         /// <summary>Destroyed at the end of the frame (or after t seconds), as Unity does.</summary>
         public static void Destroy(Object obj, float t = 0f) { Host.ScheduleDestroy(obj, t); }
     }
