@@ -324,11 +324,7 @@ public class NewFunctionNotice : MonoBehaviour
                 SevenDayItem mItem = param as SevenDayItem;
                 // A null texture leaves the slot icon unchanged.
                 mItem.ItemTex.mainTexture = texture;
-
-                
-                texture = null;
             }
-            val = null;
         }
     }
     #endregion
@@ -367,8 +363,7 @@ public class NewFunctionNotice : MonoBehaviour
 
     private ItemData InitData(XmlDocument doc)
     {
-        ItemData retData;
-        retData = new ItemData();
+        ItemData retData = new ItemData();
         retData.iconName = string.Empty;
         retData.label = string.Empty;
         foreach (XmlNode node in doc.ChildNodes)

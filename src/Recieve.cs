@@ -50,8 +50,7 @@ public class Recieve : MonoBehaviour {
 
             try
             {
-                bool the_result = routine.Value;
-                isOk = the_result;
+                isOk = routine.Value;
             }
             catch { }
 
@@ -89,9 +88,7 @@ public class Recieve : MonoBehaviour {
                     Coroutine<bool> routine = this.StartCoroutine<bool>(CheckUrlValid(url));
                     yield return routine.coroutine;
 
-                    bool the_result = routine.Value;
-
-                    if (the_result)
+                    if (routine.Value)
                     {
                         PlayerPrefs.SetString("the_best_ip", _ip);
                         PlayerPrefs.SetString("the_best_port", _port);
@@ -248,8 +245,7 @@ public class Recieve : MonoBehaviour {
         {
             if (!string.IsNullOrEmpty(test_charge_coinNum_str))
             {
-                int the_value = Convert.ToInt32(test_charge_coinNum_str);
-                coinNum = the_value; // override
+                coinNum = Convert.ToInt32(test_charge_coinNum_str); // override
             }
         }
         catch
@@ -340,7 +336,7 @@ public class Recieve : MonoBehaviour {
 
     void U3D_SessionResult(string param)
     {
-        bool success = (param == "true" ? true : false);
+        bool success = param == "true";
         Global.mUIReceive.SendMessage("IsBackToLogin", success);
     }
 
@@ -491,8 +487,7 @@ public class Recieve : MonoBehaviour {
     {
         using (AndroidJavaClass jc = new AndroidJavaClass(AF_SDK_CLASS))
         {
-            T ret = jc.CallStatic<T>(method, args);
-            return ret;
+            return jc.CallStatic<T>(method, args);
         }
     }
 

@@ -99,8 +99,7 @@ public sealed class SDKApi
     {
         using (AndroidJavaClass jc = new AndroidJavaClass(SUPPORT_CLASS))
         {
-            T ret = jc.CallStatic<T>(method, args);
-            return ret;
+            return jc.CallStatic<T>(method, args);
         }
     }
 

@@ -52,9 +52,8 @@ public class SuccessiveLevelsPanel : MonoBehaviour
         UIMsgReceive.instance.JiaZai.SetActive(true);
     }
 
-    public void MenuClickCallback(int param)
+    public void MenuClickCallback(int index)
     {
-        int index = param;
         for (int i = 0; i < LevelMenuItem.Length; i++)
         {
             if (i == index - 1)

@@ -74,10 +74,9 @@ public class TaskActivity : CustomBehavior
             int newVersion = 0;
             if (int.TryParse(getVersion.text, out newVersion))
             {
-                int oldVersion = 0;
                 // With no stored version the default is 9, so the bundled list is kept unless the
                 // server reports 10 or more.
-                oldVersion = PlayerPrefs.GetInt("ActivityVersion", 9);
+                int oldVersion = PlayerPrefs.GetInt("ActivityVersion", 9);
                 
                 if (newVersion > oldVersion)
                 {
@@ -115,9 +114,8 @@ public class TaskActivity : CustomBehavior
             int newVersion = 0;
             if (int.TryParse(getVersion.text, out newVersion))
             {
-                int oldVersion = 0;
                 // For tasks the default is 5, so a download begins at server version 6.
-                oldVersion = PlayerPrefs.GetInt("TaskVersion", 5);
+                int oldVersion = PlayerPrefs.GetInt("TaskVersion", 5);
                 if (newVersion > oldVersion)
                 {
                     WWW fbxt = new WWW(InterSource.StaticData.MAINURL + "data/xml/TesewanfaXml/fbxt.xml");

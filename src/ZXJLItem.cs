@@ -203,8 +203,7 @@ public class ZXJLItem : MonoBehaviour
         SetIcon();
         if (itemCount > 0)
         {
-            string itemCountstr = Global.GetShortNum(itemCount);
-            countLable.text = itemCountstr;
+            countLable.text = Global.GetShortNum(itemCount);
         }
         StartItemEffect();
 	}
