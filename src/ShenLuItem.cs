@@ -19,7 +19,7 @@ public class ShenLuItem : MonoBehaviour
     private string EffectColor = string.Empty;
     private bool OpenEffect = false;
     private int quality;
-    private Material m;
+    private Material itemMat;
     void Awake()
     {
         loading.SetActive(false);
@@ -54,13 +54,13 @@ public class ShenLuItem : MonoBehaviour
     {
         loading.SetActive(true);
         str = "data/i/" + itemId + ImageFormat;
-        Global.netload.LoadData(str, LoadDone5, itemTexture);
+        Global.netload.LoadData(str, LoadDone, itemTexture);
     }
     /// <summary>
     /// With null data, the loading indicator stays visible. Each successful load builds a new
     /// material from Item_Shader and destroys the previous one.
     /// </summary>
-    void LoadDone5(object retValue, object param)
+    void LoadDone(object retValue, object param)
     {
         byte[] data = (byte[])retValue;
 
@@ -75,14 +75,14 @@ public class ShenLuItem : MonoBehaviour
         if (texture != null)
         {
 
-            if (m != null)
+            if (itemMat != null)
             {
-                Destroy(m);
+                Destroy(itemMat);
             }
-            m = new Material(Item_Shader);
+            itemMat = new Material(Item_Shader);
 
-            m.mainTexture = texture;
-            itemTexture.material = m;
+            itemMat.mainTexture = texture;
+            itemTexture.material = itemMat;
 
             itemTexture.MakePixelPerfect();
         }

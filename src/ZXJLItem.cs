@@ -124,11 +124,11 @@ public class ZXJLItem : MonoBehaviour
 		LoadParam param = new LoadParam();
         param.IconID = iconId + ImageFormat;
 		param.ItemTex = itemTexture;
-        Global.netload.LoadData(str, LoadDone5, param);
+        Global.netload.LoadData(str, LoadDone, param);
 	}
 	
 	// 网络图标加载
-	void LoadDone5(object retValue, object param)
+	void LoadDone(object retValue, object param)
 	{
 		byte[] val = (byte[])retValue;
 		if (val == null)
@@ -161,7 +161,7 @@ public class ZXJLItem : MonoBehaviour
 	private void StartItemEffect()
     {
         // Called right after SetIcon starts an async load, this clears a reused slot's effect;
-        // LoadDone5 calls it again once the texture is set.
+        // LoadDone calls it again once the texture is set.
         if (itemTexture.mainTexture == null)
         {
             EquipUtil.AddItemEffect(ItemEffect, string.Empty);
