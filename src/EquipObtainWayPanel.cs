@@ -149,7 +149,7 @@ public class EquipObtainWayPanel : CustomBehavior
     private void HandleTalkId0(String msg)
     {
         String[] mainArray = msg.Split(new char[] { '@' }, StringSplitOptions.RemoveEmptyEntries);
-        SetWindosName("装备获取");
+        SetWindowName("装备获取");
         SetDownTitle("装备获取途径");
         HandleItem(mainArray[0]);
         HandleRow(mainArray[1]);
@@ -158,7 +158,7 @@ public class EquipObtainWayPanel : CustomBehavior
     private void HandleTalkId1(String msg)
     {
         String[] mainArray = msg.Split(new char[] { '@' }, StringSplitOptions.RemoveEmptyEntries);
-        SetWindosName(mainArray[0]);
+        SetWindowName(mainArray[0]);
         HandleStarItem(mainArray[1]);
         SetDownTitle(mainArray[2]);
         HandleRow(mainArray[3]);
@@ -230,7 +230,7 @@ public class EquipObtainWayPanel : CustomBehavior
         downTitle.gameObject.SetActive(true);
     }
 
-    private void SetWindosName(String name)
+    private void SetWindowName(String name)
     {
         AfMenuController.InstanceSetTitle(name);
     }

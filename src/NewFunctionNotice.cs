@@ -48,7 +48,7 @@ public class NewFunctionNotice : MonoBehaviour
     private Dictionary<string, string> _IconTextParam = new Dictionary<string, string>();
     #endregion
 
-    #region Peoperties
+    #region Properties
     /// <summary>
     ///     唯一标识
     /// </summary>

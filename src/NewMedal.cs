@@ -27,7 +27,7 @@ public class NewMedal : CustomBehavior
 
     private int ownMaterial;
     private int consumeMaterial;
-    private string onsumeMaterialTitle;
+    private string consumeMaterialTitle;
     public UILabel consumeMaterialLable;
 
     public GameObject upgradeShow;
@@ -186,7 +186,7 @@ public class NewMedal : CustomBehavior
     /// id only gates the update, and the lookup uses currentItemTypeID, so callers set that field
     /// first. With zero, the labels keep their old text while interItemDef becomes null.
     /// </summary>
-    void SetNowAttrbute(int id)
+    void SetNowAttribute(int id)
     {
         interItemDef = null;
         string attr = string.Empty;
@@ -202,7 +202,7 @@ public class NewMedal : CustomBehavior
 
             nowName.text = interItemDef.mName;
             nowPower.text = "$" + interItemDef.mComatEffectiveness.ToString();
-            nowFirstAttr.text = TipStringHander(attr);
+            nowFirstAttr.text = TipStringHandler(attr);
         }
 
     }
@@ -210,7 +210,7 @@ public class NewMedal : CustomBehavior
     /// As with the current tier: the lookup uses nextItemTypeID, and zero leaves the labels
     /// untouched.
     /// </summary>
-    void SetNextAttrbute(int id)
+    void SetNextAttribute(int id)
     {
         interItemDefNext = null;
         string attr = string.Empty;
@@ -224,7 +224,7 @@ public class NewMedal : CustomBehavior
 
             updateName.text = interItemDefNext.mName;
             updatePower.text = "$" + interItemDefNext.mComatEffectiveness.ToString();
-            updateFirstAttr.text = TipStringHander(attr);
+            updateFirstAttr.text = TipStringHandler(attr);
         }
     }
     /// <summary>
@@ -240,7 +240,7 @@ public class NewMedal : CustomBehavior
             InterItem interItem = (InterItem)Global.mInterClient.mMainCharacter.mItems[pos];
 
             currentItemTypeID = interItem.mTypeID;
-            SetNowAttrbute(currentItemTypeID);
+            SetNowAttribute(currentItemTypeID);
         }
         else
         {
@@ -256,7 +256,7 @@ public class NewMedal : CustomBehavior
 
             currentItemTypeID = int.Parse(itemIDs[0]);
 
-            SetNowAttrbute(currentItemTypeID);
+            SetNowAttribute(currentItemTypeID);
         }
     }
     /// <summary>
@@ -305,11 +305,11 @@ public class NewMedal : CustomBehavior
                         // 1001 costs 30. The owned count is red when short and green otherwise.
                         if (consumeMaterial > ownMaterial)
                         {
-                            consumeMaterialLable.text = "[FFD800FF]" + onsumeMaterialTitle + "[-]" + "[ff0000]" + ownMaterial.ToString() + "[-]/" + consumeMaterial.ToString();
+                            consumeMaterialLable.text = "[FFD800FF]" + consumeMaterialTitle + "[-]" + "[ff0000]" + ownMaterial.ToString() + "[-]/" + consumeMaterial.ToString();
                         }
                         else
                         {
-                            consumeMaterialLable.text = "[FFD800FF]" + onsumeMaterialTitle + "[-]" + "[00ff00]" + ownMaterial.ToString() + "[-]/" + consumeMaterial.ToString();
+                            consumeMaterialLable.text = "[FFD800FF]" + consumeMaterialTitle + "[-]" + "[00ff00]" + ownMaterial.ToString() + "[-]/" + consumeMaterial.ToString();
                         }
                         break;
                     }
@@ -326,23 +326,23 @@ public class NewMedal : CustomBehavior
 
                         if (consumeMaterial > ownMaterial)
                         {
-                            consumeMaterialLable.text = "[FFD800FF]" + onsumeMaterialTitle + "[-]" + "[ff0000]" + ownMaterial.ToString() + "[-]/" + consumeMaterial.ToString();
+                            consumeMaterialLable.text = "[FFD800FF]" + consumeMaterialTitle + "[-]" + "[ff0000]" + ownMaterial.ToString() + "[-]/" + consumeMaterial.ToString();
                         }
                         else
                         {
-                            consumeMaterialLable.text = "[FFD800FF]" + onsumeMaterialTitle + "[-]" + "[00ff00]" + ownMaterial.ToString() + "[-]/" + consumeMaterial.ToString();
+                            consumeMaterialLable.text = "[FFD800FF]" + consumeMaterialTitle + "[-]" + "[00ff00]" + ownMaterial.ToString() + "[-]/" + consumeMaterial.ToString();
                         }
                         break;
                     }
                 }
             }
 
-            SetNextAttrbute(nextItemTypeID);
+            SetNextAttribute(nextItemTypeID);
         }
     }
     void SetMaterialTitle(string name)
     {
-        onsumeMaterialTitle = "消耗" + name + "精华 : ";
+        consumeMaterialTitle = "消耗" + name + "精华 : ";
     }
 
     /// <summary>
@@ -350,7 +350,7 @@ public class NewMedal : CustomBehavior
     /// becomes "[ff0000]攻击10". Every '+' is removed, and "&lt;/font&gt;" is dropped without adding
     /// a closing tag.
     /// </summary>
-    string TipStringHander(string desp)
+    string TipStringHandler(string desp)
     {
         if (!string.IsNullOrEmpty(desp))
         {

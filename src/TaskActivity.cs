@@ -259,11 +259,11 @@ public class TaskActivity : CustomBehavior
                     mObjs.Add(mObj);
                 }
             }
-            CreatObjs();
+            CreateObjs();
         }
     }
 
-    void CreatObjs()
+    void CreateObjs()
     {
         for (int i = 0; i < mObjs.Count; i++)
         {
